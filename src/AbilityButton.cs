@@ -85,6 +85,7 @@ public class AbilityButton : MonoBehaviour
 	
 	private void Unsubscribe()
 	{
+		DialogLogic.dialogAccept -= GoToStore;
 		DialogLogic.dialogCancel -= Unsubscribe;
 	}
 

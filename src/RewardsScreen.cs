@@ -187,6 +187,11 @@ public class RewardsScreen : MonoBehaviour
 		particles.Emit(20);
 	}
 
+	public void ActivateRewardsScreen(){
+		Reset();
+		StartCoroutine(PopRewards());
+	}
+
 	public void Reset(){
 		StopAllCoroutines();
 

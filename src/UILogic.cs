@@ -172,6 +172,10 @@ public class UILogic : MonoBehaviour
 
 	public void DisplayEndGameStats(EndGameData endData){
 		int newHighscore = (LevelManager.isEndlessMode) ? Mathf.RoundToInt(PPExt.GetPlayerPrefInt("SCORE_INFINITE")) : Mathf.RoundToInt(PPExt.GetPlayerPrefInt("SCORE_HIGHSCORE"));
+
+		currentHighscore.text = newHighscore.ToString();
+		timesJumped.text = endData.timesJumped.ToString();
+		totalRainbows.text = endData.rainbowsCollected.ToString();
 	}
 
 	public void UpdateTotalScore(int totalScore){

@@ -23,8 +23,6 @@ public class UILogic_LevelSelect : MonoBehaviour
 
 	void Awake(){
 		_instance = this;
-		currentStage = CheckpointManager.GetUnlockedStages();
-		checkpointSubStage = CheckpointManager.GetPlacedCheckpointLocation();
 	}
 
 	void Start(){
@@ -32,6 +30,8 @@ public class UILogic_LevelSelect : MonoBehaviour
 	}
 
 	public void ManageStageButtons(){
+		currentStage = CheckpointManager.GetUnlockedStages();
+		checkpointSubStage = CheckpointManager.GetPlacedCheckpointLocation();
 		int loopCounter = 0;
 		foreach(UIStages stages in stageButtons){
 			int medalsUnlocked = 0;
