@@ -43,7 +43,7 @@ public abstract class UITweener : MonoBehaviour
 
         if (style == Style.Loop && mFactor > 1f)
         {
-            mFactor -= Mathf.Floor(mFactor);
+            mFactor -= System.MathF.Floor(mFactor);
         }
         else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
         {
@@ -93,15 +93,15 @@ public abstract class UITweener : MonoBehaviour
 
     float Curve(float f)
     {
-        const float pi = 3.14159265f;
+        const float pi = System.MathF.PI;
         switch (method)
         {
             case Method.EaseIn:
-                return 1f - Mathf.Sin(0.5f * pi * (1f - f));
+                return 1f - System.MathF.Sin(0.5f * pi * (1f - f));
             case Method.EaseOut:
-                return Mathf.Sin(0.5f * pi * f);
+                return System.MathF.Sin(0.5f * pi * f);
             case Method.EaseInOut:
-                return f - Mathf.Sin(2f * pi * f) / (2f * pi);
+                return f - System.MathF.Sin(2f * pi * f) / (2f * pi);
             case Method.BounceIn:
                 return 1f - Bounce(1f - f);
             case Method.BounceOut:

@@ -16,16 +16,10 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
 
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
     }
 
     /// <summary>No rotation: world position = parent.position + parent.lossyScale * localPosition.</summary>
@@ -89,8 +83,6 @@ namespace UnityEngine
                 if (go != null) PlayerLoop.RefreshComponent(this);
             }
         }
-
-        public bool isActiveAndEnabled => enabledSelf && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

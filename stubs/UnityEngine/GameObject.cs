@@ -14,8 +14,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -38,8 +36,6 @@ namespace UnityEngine
             active = value;
             PlayerLoop.Refresh(this, true);
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         internal Component Attach(Component c)
         {
@@ -103,7 +99,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         /// <summary>Calls the method on every component that has it, whatever its state.</summary>
@@ -119,7 +114,6 @@ namespace UnityEngine
         /// <summary>The first active object of that name.</summary>
         public static GameObject Find(string name) => First(g => g.name == name);
         public static GameObject FindWithTag(string tag) => First(g => g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => First(g => g.tag == tag);
 
         static GameObject First(Predicate<GameObject> match)
         {

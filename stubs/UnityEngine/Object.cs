@@ -40,11 +40,9 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Object o in FindAll(type)) return o;
+            foreach (Object o in FindAll(typeof(T))) return (T)o;
             return null;
         }
 
@@ -69,7 +67,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Clone(original, null, false, default);
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, default);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position);
 
         /// <summary>Copies a GameObject (or a component's GameObject) with children and components, remaps
         /// references inside the copy, then awakens it.</summary>
@@ -129,7 +126,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (t.Assembly != stubs && !(IsSerialized(f) && Serializable(f.FieldType))) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
                 }
@@ -162,7 +159,7 @@ namespace UnityEngine
             return v;
         }
 
-        internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+        internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         internal static bool IsSerializableClass(Type t) =>
             t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System")

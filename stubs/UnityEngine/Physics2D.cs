@@ -93,7 +93,7 @@ namespace UnityEngine
             Vector3 p = transform.position;
             Vector3 s = transform.lossyScale;
             return new Bounds(new Vector3(p.x + offset.x * s.x, p.y + offset.y * s.y, p.z),
-                new Vector3(size.x * Mathf.Abs(s.x), size.y * Mathf.Abs(s.y), 0f));
+                new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0f));
         }
     }
 
@@ -194,14 +194,14 @@ namespace UnityEngine
 
         static bool Slab(float o, float d, float min, float max, ref float tMin, ref float tMax)
         {
-            if (Mathf.Abs(d) < 1e-8f)
+            if (Math.Abs(d) < 1e-8f)
             {
                 return o >= min && o <= max;
             }
             float t1 = (min - o) / d;
             float t2 = (max - o) / d;
-            tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
-            tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
+            tMin = Math.Max(tMin, Math.Min(t1, t2));
+            tMax = Math.Min(tMax, Math.Max(t1, t2));
             return tMin <= tMax;
         }
 
@@ -309,8 +309,8 @@ namespace UnityEngine
         /// <summary>Overlap of two boxes on each axis (negative = gap); true when they overlap.</summary>
         static bool Overlap(Bounds a, Bounds b, out float ox, out float oy)
         {
-            ox = Mathf.Min(a.max.x, b.max.x) - Mathf.Max(a.min.x, b.min.x);
-            oy = Mathf.Min(a.max.y, b.max.y) - Mathf.Max(a.min.y, b.min.y);
+            ox = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x);
+            oy = Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y);
             return ox > 0f && oy > 0f;
         }
 
@@ -324,14 +324,14 @@ namespace UnityEngine
             Bounds bb = b.bounds;
             float ox, oy;
             bool overlap = Overlap(ba, bb, out ox, out oy);
-            point = new Vector2((Mathf.Max(ba.min.x, bb.min.x) + Mathf.Min(ba.max.x, bb.max.x)) / 2f,
-                (Mathf.Max(ba.min.y, bb.min.y) + Mathf.Min(ba.max.y, bb.max.y)) / 2f);
+            point = new Vector2((Math.Max(ba.min.x, bb.min.x) + Math.Min(ba.max.x, bb.max.x)) / 2f,
+                (Math.Max(ba.min.y, bb.min.y) + Math.Min(ba.max.y, bb.max.y)) / 2f);
             if (!overlap)
             {
                 return ox > -2f * Skin && oy > -2f * Skin;
             }
             bool alongX = ox < oy;
-            float side = alongX ? Mathf.Sign(ba.center.x - bb.center.x) : Mathf.Sign(ba.center.y - bb.center.y);
+            float side = (alongX ? ba.center.x - bb.center.x : ba.center.y - bb.center.y) < 0f ? -1f : 1f;
             Vector2 normal = alongX ? new Vector2(side, 0f) : new Vector2(0f, side);
             float depth = (alongX ? ox : oy) + Skin;
             bool pushA = ra != null && !ra.isKinematic;

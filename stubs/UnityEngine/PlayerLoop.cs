@@ -87,7 +87,13 @@ namespace UnityEngine
             if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1) { found = m; break; }
+                {
+                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1)
+                    {
+                        found = m;
+                        break;
+                    }
+                }
             return methods[(type, name)] = found;
         }
 
@@ -218,7 +224,7 @@ namespace UnityEngine
                     Phase.Fixed => w is WaitForFixedUpdate,
                     Phase.EndOfFrame => w is WaitForEndOfFrame,
                     _ => co.frame < frame && !(w is WaitForFixedUpdate || w is WaitForEndOfFrame)
-                        && (!(w is WaitForSeconds) || Time.now >= co.until)
+                        && (!(w is WaitForSeconds) || Time.now >= co.until - 1e-6)
                         && (!(w is AsyncOperation op) || op.isDone)
                         && (!(w is Coroutine other) || other.done)
                 };
@@ -251,9 +257,9 @@ namespace UnityEngine
             inFrame = true;
             frame++;
             Input.BeginFrame();
-            Time.now += Time.deltaTime;
+            Time.now += 0.02 * Time.timeScale;
             Pass(null);
-            fixedAcc += Time.deltaTime;
+            fixedAcc += 0.02 * Time.timeScale;
             while (fixedAcc >= Time.fixedDeltaTime - 1e-6)
             {
                 fixedAcc -= Time.fixedDeltaTime;
@@ -267,7 +273,7 @@ namespace UnityEngine
             Resume(Phase.Update);
             foreach (Pending p in invokes.ToArray())
             {
-                if (Time.now < p.due) continue;
+                if (Time.now < p.due - 1e-6) continue;
                 invokes.Remove(p);
                 if (p.owner) Call(p.owner, p.method);
             }

@@ -36,7 +36,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out string v) ? v : defaultValue;
         public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) => Remove(key);
         public static void DeleteAll() => store = new Store();
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(S, options));
     }
@@ -45,9 +44,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
-        public static void LogWarning(object message) => Console.WriteLine(message ?? "Null");
         public static void LogError(object message) => Console.WriteLine(message ?? "Null");
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 }

@@ -76,8 +76,8 @@ namespace UnityEngine
                 return base.GetBounds();
             }
             Vector3 s = transform.lossyScale;
-            return new Bounds(transform.position, new Vector3(sprite.rect.width / 100f * Mathf.Abs(s.x),
-                sprite.rect.height / 100f * Mathf.Abs(s.y), 0f));
+            Vector3 size = sprite.bounds.size;
+            return new Bounds(transform.position, new Vector3(size.x * System.Math.Abs(s.x), size.y * System.Math.Abs(s.y), 0f));
         }
     }
 
