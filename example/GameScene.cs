@@ -66,7 +66,7 @@ public static partial class Scenes
         GamePanel(play, uiLogic, game, panels, character, checkpoints);
         PausePanel(pause, uiLogic, game, panels);
         EndGamePanel(endGame, uiLogic, game, panels, adverts);
-        RewardsPanel(endStage, rewards, panels, prefabs);
+        RewardsPanel(endStage, rewards, panels, game, prefabs);
         SlidesPanel(slidePanel, slides);
         uiLogic.stageFade = Add<UI2DSprite>("StageFade", ui).gameObject.AddComponent<TweenColor>();
         uiLogic.stageFade.to = new Color(1f, 1f, 1f, 0f);
@@ -225,11 +225,7 @@ public static partial class Scenes
         uiLogic.timesJumped = Label("Label_TimesJumped", panel);
         uiLogic.totalRainbows = Label("Label_TotalRainbows", panel);
         GameObject grid = Obj("Grid_EndGame", panel);
-        game.grid_endScreen = adverts.grid = grid.AddComponent<UIGrid>();
-        game.button_mainMenu = ButtonObj("Button_MainMenu_End", grid, game.LoadMainMenu);
-        game.button_reset = ButtonObj("Button_Restart_End", grid, game.RestartGameLocal);
-        game.button_cinematic = ButtonObj("Button_Outro", grid, game.ShowOutroCinematic);
-        game.button_cinematic.SetActive(false);
+        adverts.grid = grid.AddComponent<UIGrid>();
         Button("Button_RestartCheckpoint_End", grid, game.RestartFromCheckpointLocal);
         Button("Button_ShareScore", grid, game.ShareLevelScore);
         Button("Button_Replay", grid, game.ReplayRecording);
@@ -239,7 +235,7 @@ public static partial class Scenes
     }
 
     /// <summary>The rewards screen: shards (index 0, 15 a reward) then rainbows (index 1, 50 a reward).</summary>
-    static void RewardsPanel(GameObject panel, RewardsScreen rewards, PanelManager panels, GameObject prefabs)
+    static void RewardsPanel(GameObject panel, RewardsScreen rewards, PanelManager panels, GameController game, GameObject prefabs)
     {
         rewards._audio = rewards.gameObject.AddComponent<AudioSource>();
         rewards.collectableSetup = new List<CollectableContainer>
@@ -261,6 +257,13 @@ public static partial class Scenes
         rewards.endlessScore = Label("Label_RunScore", rewards.endlessObject);
         rewards.skipButton = Button("Button_SkipRewards", panel, () => rewards.SendMessage("Skip"));
         Button("Button_Continue", panel, panels.ShowPreviousPanel);
+        // The game-complete buttons sit on this panel, the last one shown when the game completes.
+        GameObject grid = Obj("Grid_EndStage", panel);
+        game.grid_endScreen = grid.AddComponent<UIGrid>();
+        game.button_mainMenu = ButtonObj("Button_MainMenu_End", grid, game.LoadMainMenu);
+        game.button_reset = ButtonObj("Button_Restart_End", grid, game.RestartGameLocal);
+        game.button_cinematic = ButtonObj("Button_Outro", grid, game.ShowOutroCinematic);
+        game.button_cinematic.SetActive(false);
     }
 
     static CollectableContainer Collectable(GameObject panel, GameObject prefabs, string name, int needed)

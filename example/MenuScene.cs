@@ -43,13 +43,15 @@ public static partial class Scenes
         panels.currencyPanel = currency;
         panels.cosmeticPanel = cosmetic;
         panels.consumablePanel = consumable;
+        // Back goes to the main panel, and from the store's sub-panels to the store: the panel
+        // manager keeps one step of history, so its ShowPreviousPanel would swap two panels forever.
         foreach (GameObject panel in new[] { settings, socialPanel, storePanel, play, credits, tester })
         {
             Button("Button_Back_" + panel.name.Substring(6), panel, panels.ShowMainMenuPanel);
         }
         foreach (GameObject panel in new[] { currency, cosmetic, consumable })
         {
-            Button("Button_Back_" + panel.name.Substring(6), panel, panels.ShowPreviousPanel);
+            Button("Button_Back_" + panel.name.Substring(6), panel, panels.ShowStorePanel);
         }
 
         // Main panel

@@ -52,9 +52,10 @@ public class DialogLogic : MonoBehaviour {
 		_tweener = GetComponent<UIPlayTween>();
 		_tweener.resetOnPlay = true;
 
-		// Recreated on every Awake, so any dialogs still queued when the scene reloads are
-		// dropped.
+		// Recreated on every Awake, so any dialogs still queued or showing when the scene reloads
+		// are dropped.
 		dialogStack = new List<DialogInfo>();
+		isShowing = false;
 	}
 
 	void OnEnable()

@@ -51,7 +51,7 @@ public class StageButton : MonoBehaviour {
 		}else{
 			button.isEnabled = false;
 			// Locked stages hide their particle effect, and the lock sprite stays visible.
-			GetComponentInChildren<ParticleSystem>().gameObject.SetActive(false);
+			GetComponentInChildren<ParticleSystem>(true).gameObject.SetActive(false);
 		}
 	}
 
