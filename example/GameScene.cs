@@ -215,7 +215,6 @@ public static partial class Scenes
         Button("Button_Restart", panel, game.RestartGameLocal);
         Button("Button_RestartCheckpoint", panel, game.RestartFromCheckpointLocal);
         Button("Button_MainMenu", panel, game.LoadMainMenu);
-        Button("Button_TutorialScene", panel, game.ShowTutorialScene);
         Button("Button_Leaderboard", panel, game.ShowLeaderboardOverlay);
     }
 

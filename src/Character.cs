@@ -294,7 +294,8 @@ public class Character : MonoBehaviour {
 
         runStartTime = Time.time - runStartTime;
 
-        nextSubStageDist = LevelManager.currentStage.GetCheckpointInterval();
+        currentSubStage = substage;
+        nextSubStageDist = (currentSubStage + 1) * LevelManager.currentStage.GetCheckpointInterval();
         stageStart = _transform.position.x;
         startingSubStage = substage;
         ResetPickups();

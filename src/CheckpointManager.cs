@@ -22,10 +22,9 @@ public class CheckpointManager : MonoBehaviour {
 	public static void PlaceCheckpointLocation(int currentStage, int subStageID){
 		bool _incrementStage = false;
 
-		// For a stage at or below the saved one, only a later sub-stage is stored. A stage below
-		// the saved one can still change the saved sub-stage.
+		// For a stage at or below the saved one, only a later sub-stage of the saved stage is stored.
 		if (currentStage <= GetUnlockedStages ()){
-			if (subStageID > GetPlacedCheckpointLocation ()) {
+			if (currentStage == GetUnlockedStages () && subStageID > GetPlacedCheckpointLocation ()) {
 				PPExt.SetPlayerPrefInt("LOCATION_SUBSTAGE", subStageID);
 			}
 			return;

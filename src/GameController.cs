@@ -331,14 +331,14 @@ public class GameController : MonoBehaviour {
 		}
 
 		Debug.Log("Saving Score: " + (int)Character.stageScore);
-		LevelManager.EndStage();
-
 		// Stage best scores are kept only outside endless mode.
 		if (!LevelManager.isEndlessMode &&
 		    (int)Character.stageScore > PPExt.GetPlayerPrefInt(LevelManager.currentStage.playerPref, 0))
 		{
 			PPExt.SetPlayerPrefInt(LevelManager.currentStage.playerPref, (int)Character.stageScore);
 		}
+
+		LevelManager.EndStage();
 
 		// Stored progress only moves forward; reaching a new stage resets the saved substage to 0.
 		if (LevelManager.startingStage > PPExt.GetPlayerPrefInt("LOCATION_CURRENTSTAGE", 0))
