@@ -67,11 +67,6 @@ public abstract class UITweener : MonoBehaviour
         Play(true);
     }
 
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     /// <summary>Sets the direction and enables the tween; it carries on from its factor.</summary>
     public void Play(bool forward)
     {

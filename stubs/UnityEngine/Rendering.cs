@@ -127,18 +127,5 @@ namespace UnityEngine
         {
             (floats ??= new Dictionary<string, float>())[name] = value;
         }
-
-        /// <summary>A bool, or whether a trigger is set.</summary>
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools != null && bools.TryGetValue(name, out value) && value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats != null && floats.TryGetValue(name, out value) ? value : 0f;
-        }
     }
 }
