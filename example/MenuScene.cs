@@ -70,7 +70,7 @@ public static partial class Scenes
         menu.sfxVolume = sfx = Slider("Slider_SFX", settings, () => menu.UpdateSFXVolume(sfx.value));
         Button("Button_SaveSettings", settings, () => menu.SaveSettings(music.value, sfx.value));
         Button("Button_ResetProgress", settings, menu.ResetProgressClicked);
-        foreach (string language in Languages())
+        foreach (string language in Localization.knownLanguages)
         {
             Button("Button_Language_" + language, settings, () => menu.SetLocalization(language));
         }

@@ -237,12 +237,4 @@ public static partial class Scenes
         Box(go, width, 1f);
         return go;
     }
-
-    /// <summary>The languages of the Localization file's header row (KEY, then one per language).</summary>
-    static string[] Languages()
-    {
-        string text = Resources.Load<TextAsset>("Localization").text;
-        string[] header = text.Split('\n')[0].Trim().Split(',');
-        return header[1..];
-    }
 }

@@ -9,6 +9,12 @@ public static class Localization
     static string[] mLanguages;
     static int mColumn;
 
+    /// <summary>The languages of the header row, in column order.</summary>
+    public static string[] knownLanguages
+    {
+        get { Load(); return mLanguages; }
+    }
+
     /// <summary>The column in use, by its header name; an unknown language leaves it unchanged.</summary>
     public static string language
     {
