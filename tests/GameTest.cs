@@ -11,7 +11,7 @@ using Xunit;
 /// Each test starts from empty PlayerPrefs, normal time and no dialog handlers left from an earlier
 /// test, with the example's scenes registered; it then loads its scene and plays as a player would.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     readonly StringWriter log = new StringWriter();
 
@@ -20,7 +20,7 @@ public abstract class GameTest
         Console.SetOut(log);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         // The same clouds and pickups whatever ran before, as in a fresh start of the game.
-        typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, new System.Random(1));
+        typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(1));
         Scenes.Register();
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
@@ -37,10 +37,38 @@ public abstract class GameTest
         LevelManager.isEndlessMode = false;
     }
 
+    /// <summary>A test fails when the game logged an exception while it played.</summary>
+    public void Dispose()
+    {
+        Assert.DoesNotContain("Exception", Log);
+    }
+
     protected static void Load(string scene, int frames = 3)
     {
         Application.LoadLevel(scene);
         Application.RunFrames(frames);
+    }
+
+    /// <summary>Loads Game_Scene at that stage for a player who has seen the tutorial offer; ready when asked.</summary>
+    protected static void StartStage(bool ready = true, int stage = 0)
+    {
+        PlayerPrefs.SetInt(PPExt.PREF_HASTUTORIALPLAYED, 1);
+        LevelManager.startingStage = stage;
+        Load("Game_Scene");
+        if (ready)
+        {
+            Click("Button_Ready");
+        }
+    }
+
+    /// <summary>Runs on without a tap until the run ends and the end panels come up.</summary>
+    protected static void FallOff()
+    {
+        for (int i = 0; i < 600 && !Active("Panel_EndStage"); i++)
+        {
+            Application.RunFrames(1);
+        }
+        Assert.True(Active("Panel_EndStage"), "the run did not end");
     }
 
     protected static void Wait(float seconds)

@@ -33,7 +33,6 @@ public class MenuTests : GameTest
         Assert.Equal(3, PlayerPrefs.GetInt(PPExt.PREF_CHECKPOINT));
         Assert.Equal(5, PlayerPrefs.GetInt(PPExt.PREF_TIMESCALE));
         Assert.Equal(7, PlayerPrefs.GetInt(PPExt.PREF_SECONDCHANCE));
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]
@@ -165,7 +164,6 @@ public class MenuTests : GameTest
         Wait(0.5f);
         Assert.Equal("Game_Scene", Application.loadedLevelName);
         Assert.Equal("Coast", LevelManager.currentStage.stageName);
-        Assert.DoesNotContain("Exception", Log);
     }
 
     static float Alpha(string name)
@@ -198,7 +196,6 @@ public class MenuTests : GameTest
         Wait(0.5f);
         Assert.Equal("Game_Scene", Application.loadedLevelName);
         Assert.True(LevelManager.isEndlessMode);
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]
@@ -229,7 +226,6 @@ public class MenuTests : GameTest
         Wait(6.5f);
         Assert.Equal("Main_Menu", Application.loadedLevelName);
         Assert.Equal(1, PlayerPrefs.GetInt(PPExt.PLAYED_CINEMATIC_OUTRO));
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]
@@ -273,6 +269,5 @@ public class MenuTests : GameTest
         Assert.True(Active("Panel_Store"));
         Assert.Equal(Localization.Get("no_connection"), Text("Dialog_Title"));
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Assert.DoesNotContain("Exception", Log);
     }
 }

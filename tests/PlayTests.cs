@@ -4,27 +4,6 @@ using Xunit;
 /// <summary>The run in Game_Scene: game over, the in-game buttons, charms, tips, adverts, recording and dialogs.</summary>
 public class PlayTests : GameTest
 {
-    /// <summary>Loads Game_Scene for a player who has seen the tutorial offer; ready when asked.</summary>
-    static void StartStage(bool ready = true)
-    {
-        PlayerPrefs.SetInt("HAS_PLAYED_TUTORIAL", 1);
-        Load("Game_Scene");
-        if (ready)
-        {
-            Click("Button_Ready");
-        }
-    }
-
-    /// <summary>Runs on without a tap until the character falls off and the end panels come up.</summary>
-    static void FallOff()
-    {
-        for (int i = 0; i < 600 && !PanelManager._instance.endStagePanel.activeSelf; i++)
-        {
-            Application.RunFrames(1);
-        }
-        Assert.True(PanelManager._instance.endStagePanel.activeSelf, "the run did not end");
-    }
-
     [Fact]
     public void GameOverSavesCheckpointAndScoreBanksShardsAndShowsTheEndPanel()
     {
@@ -55,7 +34,6 @@ public class PlayTests : GameTest
         Assert.Equal(GameController.endData.rainbowsCollected.ToString(), Text("Label_TotalRainbows"));
         Click("Button_Leaderboard_End");
         Assert.Contains("LEADERBOARD_ADVENTURE_ID", Log);
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]

@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>Jobs 11 to 16: a stage from the ready-up to its rewards, and the rules under them.</summary>
 public class StageTests : GameTest
 {
-    /// <summary>The game scene past its first-time tutorial offer, at the given stage.</summary>
-    static void Stage(int stage = 0)
-    {
-        PlayerPrefs.SetInt(PPExt.PREF_HASTUTORIALPLAYED, 1);
-        LevelManager.startingStage = stage;
-        Load("Game_Scene");
-    }
-
     static Color SpriteColor(string name)
     {
         return Find(name).GetComponent<UI2DSprite>().color;
@@ -48,13 +40,12 @@ public class StageTests : GameTest
         Click("Dialog_Yes");
         Wait(0.5f);
         Assert.Equal("Tutorial_Scene", Application.loadedLevelName);
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]
     public void ReadyUpStartsTheStageWithItsCloudsAndSky()
     {
-        Stage();
+        StartStage(false);
         Assert.True(Active("Panel_Staging"));
         Click("Button_Ready");
         Assert.True(Active("Panel_Game"));
@@ -66,7 +57,6 @@ public class StageTests : GameTest
         float before = SkyGap(sky);
         Wait(1f);
         Assert.True(SkyGap(sky) < before / 2, "the sky keeps its colour");
-        Assert.DoesNotContain("Exception", Log);
     }
 
     static float SkyGap(Color sky)
@@ -78,8 +68,7 @@ public class StageTests : GameTest
     [Fact]
     public void RunningScoresAndTapsJumpTwice()
     {
-        Stage();
-        Click("Button_Ready");
+        StartStage();
         Wait(0.5f);
         Assert.Matches(@"^\d+/600$", Text("Label_Score"));
         Assert.NotEqual("0/600", Text("Label_Score"));
@@ -103,14 +92,13 @@ public class StageTests : GameTest
         Assert.True(CharacterMovement._instance.IsGrounded);
         Tap();
         Assert.True(body.velocity.y > 10f, "no jump after landing");
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]
     public void PickupsScoreCountAndCreditCrystals()
     {
         PlayerPrefs.SetInt(PPExt.PREF_TIMESCALE, 5);
-        Stage();
+        StartStage(false);
         Click("Button_SlowTimeCharm");
         Click("Button_Ready");
         // Landed on the wide start cloud: one of each pickup lies ahead on it.
@@ -127,7 +115,6 @@ public class StageTests : GameTest
         Assert.Equal(26f, Character.GetStageScore() - score, 0);
         Assert.Equal(1m, Unibiller.GetCurrencyBalance("Cloud Crystals"));
         Assert.True(Find("PowerBar_Fill").GetComponent<UISprite>().fillAmount > 0f);
-        Assert.DoesNotContain("Exception", Log);
     }
 
     static void Place(ObjectPooler pool, Vector3 position)
@@ -140,14 +127,12 @@ public class StageTests : GameTest
     [Fact]
     public void EachFifthOfTheStageFlagsACheckpoint()
     {
-        Stage();
-        Click("Button_Ready");
+        StartStage();
         Assert.Equal(Color.black, SpriteColor("Checkpoint_1"));
         Play(() => SpriteColor("Checkpoint_1") != Color.black, 1000);
         Assert.Equal(Color.white, SpriteColor("Checkpoint_1"));
         Assert.Equal(Color.black, SpriteColor("Checkpoint_2"));
         Assert.True(Character._instance.GetDistance() >= LevelManager.currentStage.GetCheckpointInterval());
-        Assert.DoesNotContain("Exception", Log);
     }
 
     /// <summary>The menu's Play on that world, started from its saved checkpoint 4 with the checkpoint charm.</summary>
@@ -187,7 +172,6 @@ public class StageTests : GameTest
         Assert.Equal("Coast", LevelManager.currentStage.stageName);
         Wait(0.2f);
         Assert.True(Find("Button_Ready").GetComponent<UIButton>().isEnabled);
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]
@@ -203,7 +187,6 @@ public class StageTests : GameTest
         Wait(0.5f);
         Assert.Equal("Main_Menu", Application.loadedLevelName);
         Assert.False(Active("Lock_Endless"));
-        Assert.DoesNotContain("Exception", Log);
     }
 
     // ---- rules under the jobs ----
@@ -239,8 +222,7 @@ public class StageTests : GameTest
     /// <summary>Ends the Coast stage with that score, begun at that sub-stage, as reaching its last checkpoint does.</summary>
     static void CompleteCoast(int score, int fromSubStage)
     {
-        Stage(1);
-        Click("Button_Ready");
+        StartStage(true, 1);
         Character.stageScore = score;
         LevelManager.startingSubStage = fromSubStage;
         GameController.StageCompleted();
@@ -286,8 +268,7 @@ public class StageTests : GameTest
     {
         PlayerPrefs.SetInt(PPExt.PICKUP_REMAINING_SHARDS, 7);
         PlayerPrefs.SetInt(PPExt.PICKUP_REMAINING_RAINBOWS, 25);
-        Stage(1);
-        Click("Button_Ready");
+        StartStage(true, 1);
         Character.noShards = 40;
         Character.noRainbows = 30;
         Character.stageScore = 700;

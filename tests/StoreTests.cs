@@ -174,13 +174,8 @@ public class StoreTests : GameTest
         Assert.Contains("Facebook: app request sent: " + Localization.Get("comejoin"), Log);
         Click("Button_Back_Social");
 
-        PlayerPrefs.SetInt("HAS_PLAYED_TUTORIAL", 1);
-        Load("Game_Scene");
-        Click("Button_Ready");
-        for (int i = 0; i < 600 && !Active("Panel_EndStage"); i++)
-        {
-            Application.RunFrames(1);
-        }
+        StartStage();
+        FallOff();
         int score = Character.GetTotalScore();
         Assert.Equal(score, SA_Singleton<SPFacebook>.instance.submittedScore);
         Click("Dialog_Facebook");

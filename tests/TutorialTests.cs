@@ -84,6 +84,5 @@ public class TutorialTests : GameTest
         Click("Dialog_OK");
         Wait(0.5f);
         Assert.Equal("Game_Scene", Application.loadedLevelName);
-        Assert.DoesNotContain("Exception", Log);
     }
 }

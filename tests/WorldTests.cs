@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>The world of Game_Scene: camera, background, clouds and their settings bank, and sound.</summary>
 public class WorldTests : GameTest
 {
-    static void StartStage()
-    {
-        PlayerPrefs.SetInt("HAS_PLAYED_TUTORIAL", 1);
-        Load("Game_Scene");
-        Click("Button_Ready");
-        Application.RunFrames(2);
-    }
-
     static List<Cloud> Clouds()
     {
         return new List<Cloud>(Object.FindObjectsOfType<Cloud>());
@@ -72,12 +64,8 @@ public class WorldTests : GameTest
         Assert.True(ambience.isPlaying && ambience.loop);
         Assert.Equal("city_ambience", ambience.clip.name);
         Assert.Equal(0.25f, ambience.volume);
-        for (int i = 0; i < 600 && Character.IsRunning; i++)
-        {
-            Application.RunFrames(1);
-        }
+        FallOff();
         Assert.True(GameController.endData.cloudsBounced > 0);
-        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]
