@@ -250,6 +250,7 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
         {
             rewards.medalSprites[i] = Add<UI2DSprite>("RewardMedal_" + i, rewards.adventureObject);
+            rewards.medalSprites[i].color = Color.grey; // dimmed until the rewards screen lights it
             rewards.medalSprites[i].gameObject.AddComponent<TweenScale>().enabled = false;
         }
         rewards.endlessObject = Obj("Endless", panel);

@@ -16,7 +16,8 @@ public class AbilityButton : MonoBehaviour
 
 	void Awake () 
 	{
-		// Tokens is still zero before the first click, so the label starts as "Go to Store".
+		// The label starts with the charms owned, or "Go to Store" when there are none.
+		tokens = PPExt.GetPlayerPrefInt(playerPrefStr, 0);
 		SetLabelText();
 
 		// Order matters: the label refreshes with the old count before AbilitySelected updates it.

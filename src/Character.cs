@@ -198,10 +198,8 @@ public class Character : MonoBehaviour {
     public void DoBasePickup(int additionalScore = 5, AudioClip clip = null)
     {
         AddScore(additionalScore);
-        noRainbows++;
         Jukebox.PlaySFXClip(clip == null ? sfx_pickup : clip);
         UpdatePickupText();
-        rainbowsTweener.Play(true);
     }
 
     public void DoBasicPickup(int scoreValue, AudioClip clip)
@@ -215,7 +213,9 @@ public class Character : MonoBehaviour {
         abilityBar.AddPower(1);
         GameController.endData.rainbowsCollected += 1;
 
+        noRainbows++;
         DoBasePickup(scoreValue, clip);
+        rainbowsTweener.Play(true);
         
     }
 

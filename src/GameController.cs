@@ -452,9 +452,6 @@ public class GameController : MonoBehaviour {
 		// Resets the substage so the next run starts at the stage's beginning.
 		LevelManager.startingSubStage = 0;
 
-		RewardsScreen.UpdateShardsCollected();
-		RewardsScreen.UpdateRainbowsCollected();
-
 		AdvertManager.IncrementAttempts();
 
 		if (!LevelManager.isEndlessMode)
@@ -504,6 +501,14 @@ public class GameController : MonoBehaviour {
 		{
 			PanelManager._instance.ShowEndGamePanel();
 			PanelManager._instance.ShowEndStagePanel();
+		}
+
+		// Banked after the rewards screen has read what was saved before. A completed stage is
+		// banked by StageCompleted, which also ends the game after the last stage.
+		if (!stageComplete)
+		{
+			RewardsScreen.UpdateShardsCollected();
+			RewardsScreen.UpdateRainbowsCollected();
 		}
 
 		GatherStageData();

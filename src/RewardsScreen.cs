@@ -84,6 +84,10 @@ public class RewardsScreen : MonoBehaviour
 	IEnumerator PopRewards(){
 		_audio.volume = Jukebox.GetSFXVolume();
 
+		// Progress saved before this run, read before any wait since the run is banked meanwhile,
+		// so the bars start where the last run left off.
+		int[] collectedPickups = {PPExt.GetPlayerPrefInt("REMAINING_SHARDS"), PPExt.GetPlayerPrefInt("REMAINING_RAINSBOW")};
+
 		while(DialogLogic.isShowing){
 			yield return null;
 		}
@@ -91,9 +95,6 @@ public class RewardsScreen : MonoBehaviour
 		if(LevelManager.isEndlessMode || !GameController.stageComplete){
 			endlessScore.text = Localization.Get("score").Replace("%score", Character.GetTotalScore().ToString());
 		}
-
-		// Progress left over from earlier runs, so the bars start where the last run left off.
-		int[] collectedPickups = {PPExt.GetPlayerPrefInt("REMAINING_SHARDS"), PPExt.GetPlayerPrefInt("REMAINING_RAINSBOW")};
 
 		collectableSetup[0].progressBar.value = ((float)collectedPickups[0] / (float)collectableSetup[0].amountNeeded);
 		collectableSetup[1].progressBar.value = ((float)collectedPickups[1] / (float)collectableSetup[1].amountNeeded);
@@ -159,7 +160,7 @@ public class RewardsScreen : MonoBehaviour
 
 			// The fourth medal is awarded only when the run started from the first sub-stage, with
 			// no checkpoint.
-			if(LevelManager.initialStartingStage == 0){
+			if(Character.startingSubStage == 0){
 				yield return new WaitForSeconds(itemDelay);
 				medalSprites[3].color = new Color(1,1,1,1);
 				medalSprites[3].GetComponent<TweenScale>().enabled = true;

@@ -117,6 +117,51 @@ public class StageTests : GameTest
         Assert.True(Find("PowerBar_Fill").GetComponent<UISprite>().fillAmount > 0f);
     }
 
+    [Fact]
+    public void RunIsCountedAndBankedOnceFromWhatWasSavedBefore()
+    {
+        PlayerPrefs.SetInt(PPExt.PREF_CHECKPOINT, 3);
+        PlayerPrefs.SetInt("SCORE_HIGHSCORE", 99999);
+        PlayerPrefs.SetInt(PPExt.PICKUP_REMAINING_SHARDS, 14);
+        PlayerPrefs.SetInt(PPExt.PICKUP_REMAINING_RAINBOWS, 49);
+        PlayerPrefs.SetInt(PPExt.PREF_CURRENTSTAGE, 1);
+        PlayerPrefs.SetInt(PPExt.PREF_SUBSTAGE, 3);
+        StartStage(false, 1);
+        Assert.Equal("x 3", Text("Label_CheckpointCharm"));
+        Click("Button_Ready");
+        Wait(0.6f);
+        Vector3 at = Character._transform.position;
+        Place(PickupManager._instance.pickup_rainbow, at + new Vector3(1.5f, 0f));
+        Place(PickupManager._instance.pickup_crystalShard, at + new Vector3(3f, 0f));
+        Wait(0.6f);
+        Assert.Equal("x1", Text("Label_Rainbows"));
+        // The fall banks the run after the rewards screen began from 14 shards and 49 rainbows.
+        FallOff();
+        WaitAnswering(3f);
+        Assert.Equal("+ 5", Text("Label_CrystalsReward"));
+        Assert.Single(new[] { "Party_Hat", "Moustache", "Cape" }, CosmeticManager.IsUnlocked);
+        Assert.Equal(0, PlayerPrefs.GetInt(PPExt.PICKUP_REMAINING_SHARDS));
+
+        // Coast from its checkpoint earns no run-through medal; from its start it does.
+        StartStage(false, 1);
+        Click("Button_CheckpointCharm");
+        Click("Button_Ready");
+        GameController.StageCompleted();
+        WaitAnswering(3f);
+        Assert.Equal(Color.grey, Find("RewardMedal_3").GetComponent<UI2DSprite>().color);
+        StartStage(true, 1);
+        GameController.StageCompleted();
+        WaitAnswering(3f);
+        Assert.Equal(Color.white, Find("RewardMedal_3").GetComponent<UI2DSprite>().color);
+
+        // The last stage banks its shards once: 12 saved and 2 picked keep 14.
+        PlayerPrefs.SetInt(PPExt.PICKUP_REMAINING_SHARDS, 12);
+        StartStage(true, 4);
+        Character.noShards = 2;
+        GameController.StageCompleted();
+        Assert.Equal(14, PlayerPrefs.GetInt(PPExt.PICKUP_REMAINING_SHARDS));
+    }
+
     static void Place(ObjectPooler pool, Vector3 position)
     {
         GameObject pickup = pool.objectPool[0];
