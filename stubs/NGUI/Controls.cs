@@ -60,9 +60,6 @@ public class UIButton : MonoBehaviour
 /// <summary>A bar with a value from 0 to 1; onChange runs when the value changes.</summary>
 public class UIProgressBar : MonoBehaviour
 {
-    /// <summary>The bar whose onChange is running.</summary>
-    public static UIProgressBar current;
-
     public UIWidget backgroundWidget;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -79,10 +76,7 @@ public class UIProgressBar : MonoBehaviour
                 return;
             }
             mValue = v;
-            UIProgressBar previous = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = previous;
         }
     }
 }

@@ -1,21 +1,9 @@
 // Stand-in for NGUI's layout helpers (UIGrid, UICenterOnChild, NGUITools): plain transform moves.
 using UnityEngine;
 
-/// <summary>Lays its active children out in cells, in child order, rows going down.</summary>
+/// <summary>Lays its active children out in one row of cells 200 wide, in child order.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    /// <summary>Cells on a line before the next one starts; 0 means one line.</summary>
-    public int maxPerLine = 0;
-
     void Start()
     {
         Reposition();
@@ -24,7 +12,6 @@ public class UIGrid : MonoBehaviour
     public void Reposition()
     {
         int x = 0;
-        int y = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
@@ -32,15 +19,7 @@ public class UIGrid : MonoBehaviour
             {
                 continue;
             }
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, cellHeight * -y, z)
-                : new Vector3(cellWidth * y, cellHeight * -x, z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                y++;
-            }
+            t.localPosition = new Vector3(200f * x++, 0f, t.localPosition.z);
         }
     }
 }
@@ -48,8 +27,6 @@ public class UIGrid : MonoBehaviour
 /// <summary>Moves its object so that a chosen child sits at the parent's (the scroll view's) centre.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
-    public GameObject centeredObject;
-
     public void CenterOn(Transform target)
     {
         if (target == null)
@@ -59,7 +36,6 @@ public class UICenterOnChild : MonoBehaviour
         Vector3 centre = transform.parent != null ? transform.parent.position : Vector3.zero;
         Vector3 offset = target.position - centre;
         transform.position = transform.position - new Vector3(offset.x, offset.y, 0f);
-        centeredObject = target.gameObject;
     }
 }
 

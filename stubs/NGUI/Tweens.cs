@@ -1,51 +1,35 @@
 // Stand-in for NGUI's tweens (UITweener, TweenColor, TweenScale, TweenPosition, UIPlayTween): plain per-frame interpolation.
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Moves a factor from 0 to 1 over duration while enabled and applies it through the curve of
-/// method. Once disables itself at the end; Loop restarts; PingPong turns back.
+/// Moves a factor from 0 to 1 over one second of unscaled time (so it runs while the game is paused)
+/// while enabled and applies it through the curve of method. Once disables itself at the end; PingPong turns back.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
     public enum Style
     {
         Once,
-        Loop,
         PingPong,
     }
 
     public enum Method
     {
         Linear,
-        EaseIn,
-        EaseOut,
-        EaseInOut,
         BounceIn,
-        BounceOut,
     }
 
     public Style style = Style.Once;
     public Method method = Method.Linear;
-    public float duration = 1f;
-    /// <summary>Use unscaled time, as NGUI does by default, so tweens run while the game is paused.</summary>
-    public bool ignoreTimeScale = true;
-    /// <summary>Run when a Once tween reaches its end.</summary>
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
     float mDirection = 1f;
 
     void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        mFactor += duration > 0f ? mDirection * delta / duration : mDirection * 2f;
+        mFactor += mDirection * Time.unscaledDeltaTime;
 
-        if (style == Style.Loop && mFactor > 1f)
-        {
-            mFactor -= System.MathF.Floor(mFactor);
-        }
-        else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
+        if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
         {
             mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
             mDirection = -mDirection;
@@ -56,7 +40,6 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor);
             enabled = false;
-            EventDelegate.Execute(onFinished);
             return;
         }
         Sample(mFactor);
@@ -88,22 +71,7 @@ public abstract class UITweener : MonoBehaviour
 
     float Curve(float f)
     {
-        const float pi = System.MathF.PI;
-        switch (method)
-        {
-            case Method.EaseIn:
-                return 1f - System.MathF.Sin(0.5f * pi * (1f - f));
-            case Method.EaseOut:
-                return System.MathF.Sin(0.5f * pi * f);
-            case Method.EaseInOut:
-                return f - System.MathF.Sin(2f * pi * f) / (2f * pi);
-            case Method.BounceIn:
-                return 1f - Bounce(1f - f);
-            case Method.BounceOut:
-                return Bounce(f);
-            default:
-                return f;
-        }
+        return method == Method.BounceIn ? 1f - Bounce(1f - f) : f;
     }
 
     static float Bounce(float f)
@@ -166,32 +134,22 @@ public class TweenScale : UITweener
     }
 }
 
-/// <summary>Tweens localPosition, or position when worldSpace is set.</summary>
+/// <summary>Tweens localPosition.</summary>
 public class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;
-    public bool worldSpace;
 
     protected override void OnUpdate(float f)
     {
-        Vector3 v = from + (to - from) * f;
-        if (worldSpace)
-        {
-            transform.position = v;
-        }
-        else
-        {
-            transform.localPosition = v;
-        }
+        transform.localPosition = from + (to - from) * f;
     }
 }
 
-/// <summary>Plays the tweens on tweenTarget (its own object when unset), and its children's when includeChildren.</summary>
+/// <summary>Plays the tweens on tweenTarget (its own object when unset).</summary>
 public class UIPlayTween : MonoBehaviour
 {
     public GameObject tweenTarget;
-    public bool includeChildren;
     /// <summary>Each Play restarts the tweens from their beginning.</summary>
     public bool resetOnPlay;
 
@@ -203,8 +161,7 @@ public class UIPlayTween : MonoBehaviour
         {
             return;
         }
-        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
-        foreach (UITweener tw in tweens)
+        foreach (UITweener tw in go.GetComponents<UITweener>())
         {
             tw.Play(forward);
             if (resetOnPlay)

@@ -1,12 +1,11 @@
 // Stand-in for NGUI's widgets (UIWidget, UILabel, UI2DSprite, UISprite, UITexture): plain state, no drawing.
 using UnityEngine;
 
-/// <summary>Base of the drawn elements: colour and size.</summary>
+/// <summary>Base of the drawn elements: colour and width.</summary>
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
     public int width = 100;
-    public int height = 100;
 
     public float alpha
     {
@@ -43,7 +42,7 @@ public class UI2DSprite : UIWidget
         set { mFill = Mathf.Clamp01(value); }
     }
 
-    /// <summary>Sets width and height to the sprite's size in pixels.</summary>
+    /// <summary>Sets width to the sprite's width in pixels.</summary>
     public override void MakePixelPerfect()
     {
         if (sprite2D == null)
@@ -51,7 +50,6 @@ public class UI2DSprite : UIWidget
             return;
         }
         width = Mathf.RoundToInt(sprite2D.rect.width);
-        height = Mathf.RoundToInt(sprite2D.rect.height);
     }
 }
 

@@ -23,7 +23,7 @@ namespace UnityEngine
     }
 
     /// <summary>No rotation: world position = parent.position + parent.lossyScale * localPosition.</summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] Transform parentT;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -47,7 +47,6 @@ namespace UnityEngine
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 

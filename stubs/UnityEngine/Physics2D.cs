@@ -5,12 +5,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D
-    {
-        Force,
-        Impulse
-    }
-
     /// <summary>A bit mask of layers; converts to and from int.</summary>
     public struct LayerMask
     {
@@ -31,29 +25,20 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         /// <summary>A kinematic body moves by its velocity only and is never pushed.</summary>
         public bool isKinematic;
         internal Vector2 force;
 
-        /// <summary>Force acts over the next fixed step; Impulse changes the velocity at once.</summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        /// <summary>Acts over the next fixed step, on a mass of 1.</summary>
+        public void AddForce(Vector2 force)
         {
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocity += force / mass;
-            }
-            else
-            {
-                this.force += force;
-            }
+            this.force += force;
         }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         /// <summary>World box of the collider.</summary>
         public Bounds bounds
@@ -92,8 +77,7 @@ namespace UnityEngine
         {
             Vector3 p = transform.position;
             Vector3 s = transform.lossyScale;
-            return new Bounds(new Vector3(p.x + offset.x * s.x, p.y + offset.y * s.y, p.z),
-                new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0f));
+            return new Bounds(p, new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0f));
         }
     }
 
@@ -113,19 +97,10 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider != null;
-        }
     }
 
     public struct Ray2D
     {
-        public Vector2 origin;
-        public Vector2 direction;
     }
 
     public static class Physics2D
@@ -186,7 +161,7 @@ namespace UnityEngine
                     && Slab(origin.y, d.y, b.min.y, b.max.y, ref tMin, ref tMax) && tMin < bestT)
                 {
                     bestT = tMin;
-                    best = new RaycastHit2D { collider = c, point = origin + d * tMin, distance = tMin };
+                    best = new RaycastHit2D { collider = c };
                 }
             }
             return best;
@@ -230,7 +205,7 @@ namespace UnityEngine
                 }
                 if (!body.isKinematic)
                 {
-                    body.velocity += (gravity * body.gravityScale + body.force / body.mass) * step;
+                    body.velocity += (gravity * body.gravityScale + body.force) * step;
                 }
                 body.force = Vector2.zero;
                 body.transform.position += (Vector3)(body.velocity * step);

@@ -84,16 +84,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-        public bool isPlaying;
 
         public void Play()
         {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         public void Emit(int count)
