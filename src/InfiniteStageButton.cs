@@ -41,11 +41,7 @@ public class InfiniteStageButton : StageButton
 
         if (!isUnlocked)
         {
-			DialogLogic.dialogAccept += PurchaseConfirm;
-			DialogLogic.dialogCancel += Unsubscribe;
-
-			// If a recorded store purchase exists, the lock is restored without asking. The dialog
-			// handlers subscribed just above stay attached in that case.
+			// If a recorded store purchase exists, the lock is restored without asking.
 			if (Unibiller.GetPurchaseCount("endless_level") > 0)
             {
                 PPExt.SetPlayerPrefInt("IS_ENDLESS_UNLOCKED",1);
@@ -53,6 +49,8 @@ public class InfiniteStageButton : StageButton
             }
             else
             {
+                DialogLogic.dialogAccept += PurchaseConfirm;
+                DialogLogic.dialogCancel += Unsubscribe;
                 DialogLogic._instance.SetupDialog(Localization.Get("endless_locked"), Localization.Get("endless_locked_msg"), DialogType.CONFIRMATION);
             }
         }

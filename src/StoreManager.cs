@@ -46,11 +46,24 @@ public class StoreManager : MonoBehaviour
         Unibiller.onPurchaseFailed += onFailed;
         Unibiller.onPurchaseCompleteEvent += onPurchased;
         Unibiller.onPurchaseDeferred += onDeferred;
-        // Handlers are attached on every Awake, but the biller is started only once.
+        // The biller is started only once; on later loads it is already ready, so the prices are shown now.
         if (!Unibiller.Initialised) {
             Unibiller.Initialise();
+        } else {
+            ShowLocalCurrency();
         }
 	}
+
+    /// <summary>
+    /// Detaches the biller handlers, so only the live instance answers.
+    /// </summary>
+    void OnDestroy() {
+        Unibiller.onBillerReady -= onBillerReady;
+        Unibiller.onTransactionsRestored -= onTransactionsRestored;
+        Unibiller.onPurchaseFailed -= onFailed;
+        Unibiller.onPurchaseCompleteEvent -= onPurchased;
+        Unibiller.onPurchaseDeferred -= onDeferred;
+    }
 
     void Start() {
         UpdateUI();

@@ -21,6 +21,8 @@ public class StoreTests : GameTest
     {
         Unibiller.CreditBalance(Crystals, 50);
         PlayerPrefs.SetInt("unibill.purchases.all_cosmetics", 1); // bought earlier: the biller's own record
+        Load("Main_Menu");
+        Load("Game_Scene"); // a round trip: only the last store answers, with its prices
         OpenStore();
         Assert.Equal("x 50", Text("Label_Crystals"));
         Click("Button_Consumables");
@@ -30,12 +32,14 @@ public class StoreTests : GameTest
         Click("Button_Back_Consumables");
 
         Click("Button_Currency");
+        Assert.Equal("$3.99", Text("Label_Price_Med"));
         Click("Button_Crystals_Med");
         Unibiller.CompletePurchaseForTest("crystals_med");
         Application.RunFrames(1);
         Assert.Equal(650, Unibiller.GetCurrencyBalance(Crystals));
         Assert.Equal(Localization.Get("purchase_complete"), Text("Dialog_Title"));
         Assert.Equal(Localization.Get("purchase_complete_msg").Replace("%amount", "650"), Text("Dialog_Content"));
+        Assert.Empty(DialogLogic.dialogStack);
         Click("Button_Back_Currency");
         Assert.Equal("x 650", Text("Label_Crystals"));
 
@@ -43,7 +47,7 @@ public class StoreTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("HAS_UNLOCKED_ALL_COSMETICS"));
         Assert.True(CosmeticManager.IsUnlocked("Cape"));
         Assert.Equal(0, PlayerPrefs.GetInt("IS_ENDLESS_UNLOCKED"));
-        Assert.Contains(DialogLogic.dialogStack, d => d.title == Localization.Get("restored"));
+        Assert.Single(DialogLogic.dialogStack, d => d.title == Localization.Get("restored"));
         Assert.DoesNotContain(DialogLogic.dialogStack, d => d.title == Localization.Get("cosmetic_unlocked"));
     }
 
@@ -108,9 +112,13 @@ public class StoreTests : GameTest
         Assert.Equal("x 2", Text("Label_SecondChanceCharms"));
         Assert.Equal(15, Unibiller.GetCurrencyBalance(Crystals));
 
+        PlayerPrefs.SetInt("unibill.purchases.endless_level", 1); // bought earlier: unlocked without asking
+        Click("Stage_Endless");
+        Assert.False(Active("Lock_Endless"));
         Click("Button_BuySecondChance");
         Click("Dialog_Yes");
         Assert.True(Active("Panel_Currency"));
+        Assert.DoesNotContain("Purchasing Endless Level", Log);
         Assert.Equal(2, PlayerPrefs.GetInt("TOKEN_SECONDCHANCE"));
         Assert.Equal(15, Unibiller.GetCurrencyBalance(Crystals));
 
