@@ -38,9 +38,8 @@ public class LevelSelect : MonoBehaviour
 		//loop unlocked medals to set medal images
 		int loopCounter = 0;
 		foreach(UI2DSprite medalSprite in medalSprites){
-			// Medal images are dimmed by default and lit up to the unlocked count. The comparison
-			// includes equality, so a count of 0 still lights the first image.
-			medalSprite.alpha = (unlockedMedals >= loopCounter) ? 1f : 0.3f;
+			// Medal images are dimmed by default and lit up to the unlocked count.
+			medalSprite.alpha = (unlockedMedals > loopCounter) ? 1f : 0.3f;
 			loopCounter++;
 		}
 

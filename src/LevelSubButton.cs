@@ -12,19 +12,12 @@ public class LevelSubButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Only one element is hidden: the label when the button is locked, otherwise the lock sprite.
-    /// Nothing is re-shown, so unlocking after locking leaves the label hidden.
+    /// Shows the lock sprite when the button is locked, otherwise the label.
     /// </summary>
     public void SetIsLocked(bool isLocked, bool enabled = false)
     {
-        if (isLocked)
-        {
-            levelLabel.enabled = false;
-        }
-        else
-        {
-            lockSprite.enabled = false;
-        }
+        levelLabel.enabled = !isLocked;
+        lockSprite.enabled = isLocked;
     }
 
     public void GoToStorePage()

@@ -43,12 +43,12 @@ public class LoadingScreen : MonoBehaviour
 		async = Application.LoadLevelAsync(levelToLoad);
 
 		// With activation allowed, progress runs up to isDone and the new scene replaces this one
-		// as soon as it is ready.
+		// as soon as it is ready; the bar follows it each frame.
 		async.allowSceneActivation = true;
 
 		while (!async.isDone) {
 			progressBar.value = (async.progress);
-			yield return async;
+			yield return null;
 		}
 
 		Debug.Log("Game Level Pre-load Complete");

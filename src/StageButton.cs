@@ -50,7 +50,8 @@ public class StageButton : MonoBehaviour {
 			lockSprite.gameObject.SetActive(false);
 		}else{
 			button.isEnabled = false;
-			// Locked stages hide their particle effect, and the lock sprite stays visible.
+			lockSprite.gameObject.SetActive(true);
+			// Locked stages hide their particle effect and show the lock sprite.
 			GetComponentInChildren<ParticleSystem>(true).gameObject.SetActive(false);
 		}
 	}

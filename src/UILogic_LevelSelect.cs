@@ -32,6 +32,7 @@ public class UILogic_LevelSelect : MonoBehaviour
 	public void ManageStageButtons(){
 		currentStage = CheckpointManager.GetUnlockedStages();
 		checkpointSubStage = CheckpointManager.GetPlacedCheckpointLocation();
+		checkpointSprite.enabled = false;
 		int loopCounter = 0;
 		foreach(UIStages stages in stageButtons){
 			int medalsUnlocked = 0;
@@ -56,13 +57,12 @@ public class UILogic_LevelSelect : MonoBehaviour
 					break;
 			}
 
-			// This checks the highest gate first and passes the index of the first gate beaten. A
-			// score of exactly a gate value does not pass it, and a score below every gate sets no
-			// medal count at all.
+			// This checks the highest gate first and passes the number of gates beaten; below every
+			// gate the count stays 0. A score of exactly a gate value does not pass it.
 			for(int i = 2; i >= 0; i--){
 				if(medalsUnlocked > setup.stages[loopCounter].scoreGates[i]){
-					stages.mainStage.GetComponentInChildren<StageButton>().SetMedalsUnlocked(i);
-					Debug.Log("Stage: " + stages.stageIdentifier + " Medals: " + i + " Level Score: " + medalsUnlocked);
+					stages.mainStage.GetComponentInChildren<StageButton>().SetMedalsUnlocked(i + 1);
+					Debug.Log("Stage: " + stages.stageIdentifier + " Medals: " + (i + 1) + " Level Score: " + medalsUnlocked);
 					break;
 				}
 			}
@@ -78,6 +78,10 @@ public class UILogic_LevelSelect : MonoBehaviour
 
 			StageButton selected = stages.mainStage.GetComponentInChildren<StageButton>();
 			selected.Setup(loopCounter, isUnlocked);
+			// A refresh shows the stage a fresh start selects on the play panel.
+			if(selected.startsSelected){
+				selected.OnClicked();
+			}
 
 			int subLoopCounter = 0;
 

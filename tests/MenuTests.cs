@@ -43,7 +43,11 @@ public class MenuTests : GameTest
         Click("Button_Play");
         Click("Button_PlayStage");
         Assert.Equal("Loading_Screen", Application.loadedLevelName);
-        Assert.True(Active("ProgressBar_Loading"));
+        UIProgressBar bar = Find("ProgressBar_Loading").GetComponent<UIProgressBar>();
+        Application.RunFrames(1);
+        float first = bar.value;
+        Application.RunFrames(1);
+        Assert.True(first > 0f && bar.value > first, "bar at " + first + " then " + bar.value);
         Wait(0.5f);
         Assert.Equal("Game_Scene", Application.loadedLevelName);
     }
@@ -103,6 +107,9 @@ public class MenuTests : GameTest
         PlayerPrefs.SetInt(PPExt.PREF_CHECKPOINT, 9);
         Load("Main_Menu");
         Assert.True(Enabled("Stage_Robot"));
+        Click("Button_Play");
+        Click("Stage_Robot");
+        Click("Button_Back_Play");
         Click("Button_Settings");
         Click("Button_ResetProgress");
         Assert.Equal(Localization.Get("resetprogress"), Text("Dialog_Title"));
@@ -117,6 +124,14 @@ public class MenuTests : GameTest
         Assert.True(Enabled("Stage_City"));
         Assert.False(Enabled("Stage_Coast"));
         Assert.False(Enabled("Stage_Robot"));
+        // The map and the play panel show what a fresh start shows.
+        Assert.True(Active("Lock_Coast") && Active("Lock_Robot"));
+        Assert.True(Find("Sub_Coast_1").GetComponent<LevelSubButton>().lockSprite.enabled);
+        Assert.False(Find("Checkpoint_Marker").GetComponent<UI2DSprite>().enabled);
+        Click("Button_Back_Settings");
+        Click("Button_Play");
+        Assert.Equal("City", Text("Label_WorldName"));
+        Assert.True(Enabled("Button_PlayStage"));
     }
 
     [Fact]
@@ -153,6 +168,7 @@ public class MenuTests : GameTest
 
         Click("Stage_Coast");
         Assert.Equal("Coast", Text("Label_WorldName"));
+        Assert.Equal(0.3f, Alpha("Medal_0"));
         Assert.Equal(0.3f, Alpha("Medal_Rainbow"));
         Assert.Equal(Color.white, Find("Flag_2").GetComponent<UI2DSprite>().color);
         Assert.NotEqual(Color.white, Find("Flag_3").GetComponent<UI2DSprite>().color);
