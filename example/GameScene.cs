@@ -97,9 +97,8 @@ public static partial class Scenes
         Add<CloudBank>("CloudBank").cloudsSetup = Resources.Load<CloudAsset>("CloudAsset");
         Add<FaceBank>("FaceBank").facePool = Resources.Load<FacePool>("FacePool");
         CloudSFX sfx = Add<CloudSFX>("CloudSFX");
-        // No sound is played here: one empty slot each, for the random pick to land on.
-        sfx.cloudClips = new List<AudioClip> { null };
-        sfx.endGameNoises = new List<AudioClip> { null };
+        sfx.cloudClips = new List<AudioClip>(Resources.LoadAll<AudioClip>("Audio/Clouds"));
+        sfx.endGameNoises = new List<AudioClip>(Resources.LoadAll<AudioClip>("Audio/EndGame"));
 
         GameObject background = Obj("BackgroundSprite", prefabs);
         background.AddComponent<SpriteRenderer>();
@@ -136,6 +135,7 @@ public static partial class Scenes
         GameObject group = Obj("Abilities", panel);
         uiLogic.abilities = group;
         abilities.abilityButtonGrid = group.AddComponent<UIGrid>();
+        Add<UnityEngine.UI.Text>("Text_Charms", group).gameObject.AddComponent<Unity_Localization>().localization_lbl = "tutorial_5";
         Ability_Checkpoint checkpoint = Ability<Ability_Checkpoint>(group, "Checkpoint", PPExt.PREF_CHECKPOINT);
         checkpoint.subStageNumber = Label("Label_CheckpointSubStage", checkpoint.gameObject);
         Ability_Slowtime slowtime = Ability<Ability_Slowtime>(group, "SlowTime", PPExt.PREF_TIMESCALE);
@@ -161,16 +161,9 @@ public static partial class Scenes
     static void GamePanel(GameObject panel, UILogic uiLogic, GameController game, PanelManager panels,
         Character character, CheckpointManager checkpoints)
     {
-        Button("Button_Pause", panel, game.TogglePause, panels.ShowPausePanel);
+        Button("Button_Pause", panel, game.TogglePause, panels.ShowPausePanel, uiLogic.UpdateMedalBar);
         uiLogic.scoreLabel = Label("Label_Score", panel);
         uiLogic.distanceMeter = Slider("Slider_Distance", Obj("DistanceMeter", panel));
-        uiLogic.medalMeter = Slider("Slider_MedalBar", panel);
-        uiLogic.medalMeter.backgroundWidget = Add<UISprite>("MedalBar_Background", uiLogic.medalMeter.gameObject);
-        uiLogic.medals = new List<GameObject>();
-        for (int i = 0; i < 3; i++)
-        {
-            uiLogic.medals.Add(Add<UI2DSprite>("MedalBar_Medal_" + i, uiLogic.medalMeter.gameObject).gameObject);
-        }
         GameObject medal = Obj("MedalIndicator", panel);
         uiLogic.medalTweener = medal.AddComponent<UIPlayTween>();
         uiLogic.medalSprite_left = Add<UI2DSprite>("Medal_Left", medal);
@@ -211,6 +204,13 @@ public static partial class Scenes
     static void PausePanel(GameObject panel, UILogic uiLogic, GameController game, PanelManager panels)
     {
         uiLogic.totalScoreLabel = Label("Label_TotalScore", panel);
+        uiLogic.medalMeter = Slider("Slider_MedalBar", panel);
+        uiLogic.medalMeter.backgroundWidget = Add<UISprite>("MedalBar_Background", uiLogic.medalMeter.gameObject);
+        uiLogic.medals = new List<GameObject>();
+        for (int i = 0; i < 3; i++)
+        {
+            uiLogic.medals.Add(Add<UI2DSprite>("MedalBar_Medal_" + i, uiLogic.medalMeter.gameObject).gameObject);
+        }
         Button("Button_Resume", panel, game.TogglePause, panels.ShowGamePanel);
         Button("Button_Restart", panel, game.RestartGameLocal);
         Button("Button_RestartCheckpoint", panel, game.RestartFromCheckpointLocal);
@@ -237,6 +237,8 @@ public static partial class Scenes
     static void RewardsPanel(GameObject panel, RewardsScreen rewards, PanelManager panels, GameController game, GameObject prefabs)
     {
         rewards._audio = rewards.gameObject.AddComponent<AudioSource>();
+        rewards.medalClip = Clip("Reward_Medal");
+        rewards.successClip = Clip("Reward_Success");
         rewards.collectableSetup = new List<CollectableContainer>
         {
             Collectable(panel, prefabs, "Shards", 15),
@@ -269,7 +271,7 @@ public static partial class Scenes
     {
         GameObject icon = Obj("Reward_" + name, prefabs);
         icon.AddComponent<UI2DSprite>();
-        CollectableContainer c = new CollectableContainer { identifier = name, amountNeeded = needed };
+        CollectableContainer c = new CollectableContainer { identifier = name, amountNeeded = needed, popClip = Clip("Reward_Pop") };
         c.collectablePool = Pool("Pool_Reward" + name, icon, 0, panel);
         c.grid = Add<UIGrid>("Grid_" + name, panel);
         c.spawnPoint = c.grid.transform;
@@ -327,7 +329,7 @@ public static partial class Scenes
         GameObject go = Obj(name, holder);
         go.AddComponent<SpriteRenderer>();
         Box(go, 1f, 1f, true);
-        go.AddComponent<T>();
+        go.AddComponent<T>().sfxClip = Clip(name);
         return go;
     }
 

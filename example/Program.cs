@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Program
 {
-    const string Help = "commands: frames N | wait S | tap | click NAME [V] | look | quit";
+    const string Help = "commands: frames N | wait S | tap | click NAME [V] | look [NAME] | network off|on | quit";
 
     public static void Main()
     {
@@ -57,7 +57,17 @@ public static class Program
                 Click(words[1], words.Length > 2 ? words[2] : null);
                 break;
             case "look":
-                Look();
+                if (words.Length > 1)
+                {
+                    Look(words[1]);
+                }
+                else
+                {
+                    Look();
+                }
+                break;
+            case "network":
+                Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 break;
             default:
                 Console.WriteLine(Help);
@@ -80,10 +90,9 @@ public static class Program
     /// <summary>Clicks the active object of that name as NGUI would; a slider is dragged to value.</summary>
     static void Click(string name, string value)
     {
-        GameObject go = GameObject.Find(name);
+        GameObject go = Found(name);
         if (go == null)
         {
-            Console.WriteLine("no active object named " + name);
             return;
         }
         UISlider slider = go.GetComponent<UISlider>();
@@ -109,7 +118,17 @@ public static class Program
         Application.RunFrames(1);
     }
 
-    /// <summary>The scene, every shown label and bar, the open dialog and the buttons that can be clicked.</summary>
+    static GameObject Found(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null)
+        {
+            Console.WriteLine("no active object named " + name);
+        }
+        return go;
+    }
+
+    /// <summary>The scene, every shown label, text and bar, the sounds, the open dialog and the buttons that can be clicked.</summary>
     static void Look()
     {
         Console.WriteLine("scene: " + Application.loadedLevelName);
@@ -122,9 +141,21 @@ public static class Program
                 Console.WriteLine("  " + label.name + ": " + label.text.Replace("\n", " / "));
             }
         }
+        foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+        {
+            if (text.enabled && !string.IsNullOrEmpty(text.text))
+            {
+                Console.WriteLine("  " + text.name + ": " + text.text);
+            }
+        }
         foreach (UIProgressBar bar in UnityEngine.Object.FindObjectsOfType<UIProgressBar>())
         {
             Console.WriteLine("  " + bar.name + " = " + bar.value.ToString("0.00", CultureInfo.InvariantCulture));
+        }
+        foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+        {
+            Console.WriteLine("  sound " + source.name + ": " + (source.isPlaying ? source.clip.name + (source.loop ? " (loop)" : "") : "silent")
+                + ", last one-shot " + (source.lastOneShot ? source.lastOneShot.name : "none"));
         }
         List<string> buttons = new List<string>();
         List<string> answers = new List<string>();
@@ -140,6 +171,24 @@ public static class Program
                 + " [" + string.Join(", ", answers) + "]" + (DialogLogic.dialogStack.Count > 0 ? ", queued: " + DialogLogic.dialogStack.Count : ""));
         }
         Console.WriteLine("buttons: " + string.Join(", ", buttons));
+    }
+
+    /// <summary>Each widget of that object and its children: hidden or not, its sprite, its colour and alpha.</summary>
+    static void Look(string name)
+    {
+        GameObject go = Found(name);
+        if (go == null)
+        {
+            return;
+        }
+        foreach (UIWidget widget in go.GetComponentsInChildren<UIWidget>(true))
+        {
+            Sprite sprite = widget is UI2DSprite s ? s.sprite2D : null;
+            Color c = widget.color;
+            Console.WriteLine("  " + widget.name + (widget.enabled ? "" : " (disabled)") + (widget.gameObject.activeInHierarchy ? "" : " (inactive)")
+                + (sprite ? ", sprite " + sprite.name : "")
+                + string.Format(CultureInfo.InvariantCulture, ", colour {0:0.00} {1:0.00} {2:0.00}, alpha {3:0.00}", c.r, c.g, c.b, c.a));
+        }
     }
 
     static bool Under(Transform t, GameObject ancestor)

@@ -161,10 +161,18 @@ public static partial class Scenes
     static void AddJukebox()
     {
         GameObject go = Obj("Jukebox");
-        go.AddComponent<AudioSource>();
+        AudioSource music = go.AddComponent<AudioSource>();
+        music.clip = Clip("Music");
+        music.loop = true;
         Jukebox jukebox = go.AddComponent<Jukebox>();
         jukebox.masterMixer = new AudioMixer { name = "Master" };
         jukebox.sfxGroup = new AudioMixerGroup { name = "SFX" };
+    }
+
+    /// <summary>A blank placeholder clip from src/Resources/Audio.</summary>
+    static AudioClip Clip(string name)
+    {
+        return Resources.Load<AudioClip>("Audio/" + name);
     }
 
     static AchievementController AddAchievements()
@@ -223,6 +231,8 @@ public static partial class Scenes
         CharacterMovement movement = go.AddComponent<CharacterMovement>();
         SetField(movement, "_collider", box);
         movement.groundMask = 1 << 9;
+        movement.sfx_jump = Clip("Jump");
+        character.sfx_pickup = Clip("Pickup");
         character._movement = movement;
         character.tailParticles = Particles("Tail", go);
         character.particle_flash = Particles("Flash", go);

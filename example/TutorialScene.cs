@@ -27,6 +27,8 @@ public static partial class Scenes
         Button("Button_Previous", ui, tutorial.PreviousSegment);
         tutorial.dashDownButton = ButtonObj("Button_DashDown", ui, tutorial.CharacterDashDown);
         tutorial.gameButton = ButtonObj("Button_Game", ui, tutorial.GoToGame);
+        tutorial.successClip = Clip("Tutorial_Success");
+        tutorial.failClip = Clip("Tutorial_Fail");
 
         // Heights are above the floor's top (0.5), reachable with each drill's jump: one jump, two
         // jumps, one high jump; the dash-down drill fails a jump that is not cut short.

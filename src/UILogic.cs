@@ -146,8 +146,6 @@ public class UILogic : MonoBehaviour
 	}
 
 	public void UpdateMedalBar(){
-		// Both operands are ints, so the division truncates and the bar shows 0 until the score
-		// reaches gate 2.
 		medalMeter.value = Character.GetStageScore() / LevelManager.currentStage.scoreGates[2];
 	}
 

@@ -24,6 +24,7 @@ public abstract class GameTest
         Scenes.Register();
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
+        Localization.language = "English";
         DialogLogic.isShowing = false;
         foreach (FieldInfo field in typeof(DialogLogic).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
         {

@@ -122,13 +122,18 @@ public class MenuTests : GameTest
     [Fact]
     public void ChosenLanguageGivesTheTexts()
     {
-        Load("Main_Menu");
-        Click("Button_Settings");
-        Click("Button_Language_English");
-        Assert.Equal("English", Localization.language);
-        Click("Button_ResetProgress");
-        Assert.NotEqual("resetprogress", Text("Dialog_Title"));
-        Assert.Equal(Localization.Get("resetprogress"), Text("Dialog_Title"));
+        // Dialogs change at once; the localized text of the staging panel when its scene loads.
+        foreach (string[] texts in new[] { new[] { "French", "Réinitialiser la progression", "Charmes" },
+            new[] { "English", "Reset Progress", "Charms" } })
+        {
+            Load("Main_Menu");
+            Click("Button_Settings");
+            Click("Button_Language_" + texts[0]);
+            Click("Button_ResetProgress");
+            Assert.Equal(texts[1], Text("Dialog_Title"));
+            Load("Game_Scene");
+            Assert.Equal(texts[2], Find("Text_Charms").GetComponent<UnityEngine.UI.Text>().text);
+        }
     }
 
     [Fact]

@@ -62,9 +62,13 @@ public class PlayTests : GameTest
     public void InGameButtonsPauseRestartShareAndLeave()
     {
         StartStage();
+        Wait(0.5f);
         Click("Button_Pause");
         Assert.True(Active("Panel_Pause"));
         Assert.True(Time.timeScale < 0.001f);
+        float bar = Find("Slider_MedalBar").GetComponent<UISlider>().value;
+        Assert.Equal(Character.GetStageScore() / LevelManager.currentStage.scoreGates[2], bar, 3);
+        Assert.InRange(bar, 0.001f, 0.5f);
         Assert.Equal(Localization.Get("totalscore").Replace("%score", Character.GetTotalScore().ToString()), Text("Label_TotalScore"));
         Click("Button_Leaderboard");
         Click("Button_Leaderboard");

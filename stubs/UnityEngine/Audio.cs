@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (AudioSource, AudioMixer, AudioMixerGroup): plain state, no sound.
+// Stand-in for Unity's audio (AudioSource, AudioMixer, AudioMixerGroup): plain state (the clips played), no sound.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -12,6 +12,8 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public AudioMixerGroup outputAudioMixerGroup;
         public bool isPlaying;
+        /// <summary>The clip last played over it, kept for the host to show.</summary>
+        public AudioClip lastOneShot;
 
         public void Play()
         {
@@ -23,9 +25,10 @@ namespace UnityEngine
             isPlaying = false;
         }
 
-        /// <summary>Plays over whatever plays; nothing to keep.</summary>
+        /// <summary>Plays over whatever plays; only the clip is kept.</summary>
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
+            lastOneShot = clip;
         }
     }
 }
