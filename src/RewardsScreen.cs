@@ -198,10 +198,12 @@ public class RewardsScreen : MonoBehaviour
 
 		foreach(CollectableContainer container in collectableSetup){
 			container.collectablePool.DisableAllPooledObjects();
+			container.collectedAmount.text = "x 0";
 		}
 
 		foreach(UI2DSprite sprite in medalSprites){
 			sprite.GetComponent<TweenScale>().enabled = false;
+			sprite.color = Color.grey;
 		}
 
 		crystalLabel.text = "+ 0";

@@ -142,17 +142,32 @@ public class StageTests : GameTest
         Assert.Single(new[] { "Party_Hat", "Moustache", "Cape" }, CosmeticManager.IsUnlocked);
         Assert.Equal(0, PlayerPrefs.GetInt(PPExt.PICKUP_REMAINING_SHARDS));
 
-        // Coast from its checkpoint earns no run-through medal; from its start it does.
+        // Coast from its checkpoint earns no run-through medal; from its start it earns all four,
         StartStage(false, 1);
         Click("Button_CheckpointCharm");
         Click("Button_Ready");
         GameController.StageCompleted();
         WaitAnswering(3f);
-        Assert.Equal(Color.grey, Find("RewardMedal_3").GetComponent<UI2DSprite>().color);
+        Assert.Equal(Color.grey, SpriteColor("RewardMedal_3"));
+
+        // and Robot next, after Continue, shows only its own.
         StartStage(true, 1);
+        Character.stageScore = 1000;
+        Character.noRainbows = 5;
+        Character.noShards = 3;
+        GameController.StageCompleted();
+        WaitAnswering(5f);
+        Assert.Equal(Color.white, SpriteColor("RewardMedal_0"));
+        Assert.Equal("x 5", Text("Label_RainbowsReward"));
+        Click("Button_Continue");
+        Wait(0.2f);
+        Click("Button_Ready");
         GameController.StageCompleted();
         WaitAnswering(3f);
-        Assert.Equal(Color.white, Find("RewardMedal_3").GetComponent<UI2DSprite>().color);
+        Assert.Equal(Color.grey, SpriteColor("RewardMedal_0"));
+        Assert.Equal(Color.white, SpriteColor("RewardMedal_3"));
+        Assert.Equal("x 0", Text("Label_RainbowsReward"));
+        Assert.Equal("x 0", Text("Label_ShardsReward"));
 
         // The last stage banks its shards once: 12 saved and 2 picked keep 14.
         PlayerPrefs.SetInt(PPExt.PICKUP_REMAINING_SHARDS, 12);
