@@ -340,7 +340,8 @@ public static partial class Scenes
         PopUpNumber popup = go.AddComponent<PopUpNumber>();
         popup.label = go.AddComponent<UnityEngine.UI.Text>();
         popup.tweener = go.AddComponent<UIPlayTween>();
-        go.AddComponent<TweenPosition>();
+        popup.tweener.resetOnPlay = true;
+        EventDelegate.Add(go.AddComponent<TweenPosition>().onFinished, popup.DoDeactivate);
         return go;
     }
 }

@@ -118,6 +118,26 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void PickupPopUpFloatsForASecondAndGoesBackToItsPool()
+    {
+        StartStage();
+        Wait(0.6f);
+        ObjectPooler pool = PickupManager._instance.pickupNumberPool;
+        int pooled = pool.objectPool.Count;
+        Place(PickupManager._instance.pickup_rainbow, Character._transform.position + new Vector3(1.5f, 0f));
+        Wait(0.3f);
+        GameObject popup = pool.objectPool.Single(p => p.activeSelf);
+        Assert.Equal("+10", popup.GetComponent<UnityEngine.UI.Text>().text);
+        Wait(1.1f);
+        Assert.False(popup.activeSelf, "the pop-up stays up");
+
+        Place(PickupManager._instance.pickup_rainbow, Character._transform.position + new Vector3(1.5f, 0f));
+        Wait(0.3f);
+        Assert.True(popup.activeSelf, "the pop-up was not reused or left at once");
+        Assert.Equal(pooled, pool.objectPool.Count);
+    }
+
+    [Fact]
     public void RunIsCountedAndBankedOnceFromWhatWasSavedBefore()
     {
         PlayerPrefs.SetInt(PPExt.PREF_CHECKPOINT, 3);

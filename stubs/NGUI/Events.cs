@@ -1,22 +1,43 @@
 // Stand-in for NGUI's event parts (EventDelegate, UIEventListener, UICamera's click): plain calls, no input.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
-/// <summary>A callback held in an inspector-style list (UIButton.onClick, UIProgressBar.onChange).</summary>
+/// <summary>
+/// A callback held in an inspector-style list (UIButton.onClick, UIProgressBar.onChange, UITweener.onFinished).
+/// A component's method is kept as the component and the method's name, so Instantiate points a copy's
+/// handler at the copy's component; any other callback is kept as it is, and a copy goes without it.
+/// </summary>
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
+    MonoBehaviour mTarget;
+    string mMethodName;
     Callback mCallback;
 
     public EventDelegate(Callback call)
     {
-        mCallback = call;
+        mTarget = call.Target as MonoBehaviour;
+        if (mTarget != null)
+        {
+            mMethodName = call.Method.Name;
+        }
+        else
+        {
+            mCallback = call;
+        }
     }
 
     public void Execute()
     {
-        if (mCallback != null)
+        if (mTarget != null)
+        {
+            mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+                null, System.Type.EmptyTypes, null).Invoke(mTarget, null);
+        }
+        else if (mCallback != null)
         {
             mCallback();
         }

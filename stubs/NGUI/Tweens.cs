@@ -1,9 +1,11 @@
 // Stand-in for NGUI's tweens (UITweener, TweenColor, TweenScale, TweenPosition, UIPlayTween): plain per-frame interpolation.
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Moves a factor from 0 to 1 over one second of unscaled time (so it runs while the game is paused)
-/// while enabled and applies it through the curve of method. Once disables itself at the end; PingPong turns back.
+/// while enabled and applies it through the curve of method. Once disables itself at the end and runs onFinished;
+/// PingPong turns back.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
@@ -21,6 +23,7 @@ public abstract class UITweener : MonoBehaviour
 
     public Style style = Style.Once;
     public Method method = Method.Linear;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
     float mDirection = 1f;
@@ -40,6 +43,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor);
             enabled = false;
+            EventDelegate.Execute(onFinished);
             return;
         }
         Sample(mFactor);
