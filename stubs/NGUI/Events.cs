@@ -1,6 +1,5 @@
 // Stand-in for NGUI's event parts (EventDelegate, UIEventListener, UICamera's click): plain calls, no input.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -34,8 +33,7 @@ public class EventDelegate
     {
         if (mTarget != null)
         {
-            mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
-                null, System.Type.EmptyTypes, null).Invoke(mTarget, null);
+            ((Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, mMethodName))();
         }
         else if (mCallback != null)
         {
