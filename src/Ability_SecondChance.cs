@@ -33,6 +33,7 @@ public class Ability_SecondChance : AbilityButton {
 	public override void StageFinished(){
 		if (!Character.hasSecondChance) {
 			isActivated = false;
+			AbilityManager.StageStarted -= ActivateSecondChance;
 			button.defaultColor = Color.white;
 		}
 	}

@@ -12,8 +12,7 @@ public class BackgroundManager : MonoBehaviour
     public static BackgroundManager _instance;
 
     /// <summary>
-    /// A SpriteRenderer with a BackgroundSprite. Each layer keeps its own pool, because a sprite
-    /// takes its scroll step from its speed only once, in Start.
+    /// A SpriteRenderer with a BackgroundSprite. Each layer keeps its own pool.
     /// </summary>
     public GameObject backgroundSpritePrefab;
 

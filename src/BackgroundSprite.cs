@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Background layer sprite that scrolls left at a fixed per-frame step, and when it leaves the
+/// Background layer sprite that scrolls left at its speed, and when it leaves the
 /// screen it asks the manager to spawn a replacement on the same layer, then deactivates itself.
 /// </summary>
 public class BackgroundSprite : Base_Entity {
@@ -30,9 +30,6 @@ public class BackgroundSprite : Base_Entity {
 
     void Start()
     {
-        // The step is computed once from the frame time at Start, so scroll speed stays tied to
-        // that first frame's delta rather than to each frame.
-        movement = -Vector2.right * speed * Time.deltaTime;
         DoReset();
     }
 
@@ -49,6 +46,8 @@ public class BackgroundSprite : Base_Entity {
             return;
         }
 
+        // The step follows each frame's time and the speed of the last reset.
+        movement = -Vector2.right * speed * Time.deltaTime;
         _transform.Translate(movement);
 
         Vector2 offScreenCheck = Camera.main.ScreenToWorldPoint(Vector2.zero);

@@ -331,7 +331,7 @@ public class LevelManager : MonoBehaviour
 
         previousCloudEndPoint = SetVector2Offset(previousCloudEndPoint, playerPos.x);
 
-        Camera.main.transform.position = new Vector2(GetXOffset(Camera.main.transform.position.x, playerPos.x), 0);
+        Camera.main.transform.position = new Vector3(GetXOffset(Camera.main.transform.position.x, playerPos.x), 0, Camera.main.transform.position.z);
 
         // Reset Player Position
         Character._transform.position = restartPos;

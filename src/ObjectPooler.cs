@@ -61,9 +61,7 @@ public class ObjectPooler : MonoBehaviour {
 		}
 
 		if (attachToParent) {
-			// Uses the Base_Entity's transform, so a prefab without Base_Entity fails here when
-			// attachToParent is set.
-			entity.transform.SetParent (this.transform);
+			pObj.transform.SetParent (this.transform);
 		}
 
 		return pObj;

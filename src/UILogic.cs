@@ -102,7 +102,7 @@ public class UILogic : MonoBehaviour
 
 				PlayMedalTween();
 			}
-		}else if(currentGate > 1 && _instance.medalSprite_right.sprite2D != null){
+		}else if(currentGate > 1 && _instance.medalSprite_right.sprite2D != null && score > LevelManager.currentStage.scoreGates[currentGate]){
 			Debug.Log("Showing final Medal");
 			currentGate++;
 			_instance.medalSprite_left.sprite2D = _instance.medalSprites[currentGate - 1];

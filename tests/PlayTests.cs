@@ -44,6 +44,8 @@ public class PlayTests : GameTest
         Click("Button_Pause");
         Assert.True(Active("Panel_Pause"));
         Assert.True(Time.timeScale < 0.001f);
+        Transform background = Object.FindObjectsOfType<BackgroundSprite>()[0].transform;
+        float x = background.position.x;
         float bar = Find("Slider_MedalBar").GetComponent<UISlider>().value;
         Assert.Equal(Character.GetStageScore() / LevelManager.currentStage.scoreGates[2], bar, 3);
         Assert.InRange(bar, 0.001f, 0.5f);
@@ -52,6 +54,7 @@ public class PlayTests : GameTest
         Click("Button_Leaderboard");
         Assert.True(Social.localUser.authenticated);
         Assert.Contains("Leaderboards:", Log);
+        Assert.Equal(x, background.position.x, 3);
         Click("Button_Resume");
         Assert.True(Active("Panel_Game"));
         Assert.Equal(1f, Time.timeScale);
@@ -121,6 +124,13 @@ public class PlayTests : GameTest
         Assert.False(Active("Icon_SecondChance"));
         Assert.True(Active("Panel_Game"));
         Assert.True(Character._transform.position.y > 5f);
+
+        // Once used, it is not granted again at the next stage.
+        Character._instance.EndStage();
+        Click("Button_Continue");
+        Wait(0.2f);
+        Click("Button_Ready");
+        Assert.False(Character.hasSecondChance, "a second chance without a charm");
         FallOff();
     }
 

@@ -92,6 +92,15 @@ public class StageTests : GameTest
         Assert.True(CharacterMovement._instance.IsGrounded);
         Tap();
         Assert.True(body.velocity.y > 10f, "no jump after landing");
+
+        // Past the second gate the last medal waits for the third.
+        UI2DSprite next = Find("Medal_Right").GetComponent<UI2DSprite>();
+        Character.stageScore = LevelManager.currentStage.scoreGates[1] + 1;
+        Wait(0.1f);
+        Assert.NotNull(next.sprite2D);
+        Character.stageScore = LevelManager.currentStage.scoreGates[2] + 1;
+        Wait(0.1f);
+        Assert.Null(next.sprite2D);
     }
 
     [Fact]

@@ -23,7 +23,11 @@ public class WorldTests : GameTest
     [Fact]
     public void WorldFollowsTheRunAndRecyclesClouds()
     {
-        StartStage();
+        StartStage(false);
+        // The ready's world reset keeps the camera in front of the sprites.
+        UICamera.Click(Find("Button_Ready"));
+        Assert.Equal(-10f, Camera.main.transform.position.z);
+        Application.RunFrames(1);
         ObjectPooler pool = Find("Pool_Clouds").GetComponent<ObjectPooler>();
         float cloudsAhead = Furthest(Clouds().ToArray());
         float viewRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0f, 0f)).x;
