@@ -11,11 +11,11 @@ public class AchievementController : MonoBehaviour
 
     void Awake()
     {
-        // Destroy only takes effect after this frame, so _instance is still set to this newer
-        // component on the next line.
+        // A second controller is removed and the first one stays the instance.
         if (_instance)
         {
             Destroy(this);
+            return;
         }
 
         _instance = this;

@@ -10,14 +10,13 @@ public class FaceBank : MonoBehaviour {
 
 
 	/// <summary>
-	/// Lerp with Random.value returns Count only when the value is exactly 1, which would index
-	/// past the end. An empty list always throws.
+	/// An empty list always throws.
 	/// </summary>
 	public static Sprite GetRandomEyes(){
-		return _instance.facePool.faceSprites.eyes[(int)Mathf.Lerp(0f, _instance.facePool.faceSprites.eyes.Count, Random.value)];
+		return _instance.facePool.faceSprites.eyes[Random.Range(0, _instance.facePool.faceSprites.eyes.Count)];
 	}
 
 	public static Sprite GetRandomMouth (){
-		return _instance.facePool.faceSprites.mouths [(int)Mathf.Lerp(0f, _instance.facePool.faceSprites.mouths.Count, Random.value)];
+		return _instance.facePool.faceSprites.mouths [Random.Range(0, _instance.facePool.faceSprites.mouths.Count)];
 	}
 }

@@ -379,7 +379,7 @@ public class GameController : MonoBehaviour {
 	{
 		AsyncOperation unloadAssets = Resources.UnloadUnusedAssets();
 
-		while (unloadAssets.isDone)
+		while (!unloadAssets.isDone)
 		{
 			yield return unloadAssets;
 		}

@@ -604,10 +604,9 @@ public class LevelManager : MonoBehaviour
                  newAdditionalCloud = CreateAndPositionCloud(posAdd);
             }
 
-            // A rejected candidate ends the whole batch. In that case previousClouds is not
-            // updated.
+            // A rejected candidate is skipped; the rest of the batch is still tried and recorded.
             if (!newAdditionalCloud)
-                return;
+                continue;
 
             newClouds.Add(newAdditionalCloud.transform.position);
             AddPickup(newAdditionalCloud.GetComponent<Cloud>());

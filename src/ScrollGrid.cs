@@ -30,5 +30,10 @@ public class ScrollGrid : MonoBehaviour {
 		_mat.mainTextureOffset = uvOffset;
 	}
 
+	void OnDestroy(){
+		// The renderer's own material copy is not freed with the object.
+		Destroy(_mat);
+	}
+
 
 }
