@@ -84,8 +84,8 @@ public class BackgroundSprite : Base_Entity {
 
         _transform.position = spawnPos;
 
-        _sprite.color = LevelManager.GetRandomColorFromLayer((int)layerID);
-        _sprite.sprite = LevelManager.GetRandomSpriteFromLayer((int)layerID);
+        _sprite.color = LevelManager.GetRandomColorFromLayer(layerID);
+        _sprite.sprite = LevelManager.GetRandomSpriteFromLayer(layerID);
 
         Vector2 minMax = LevelManager.GetMinMaxScaleFromID(layerID);
         // A max scale of zero means no range was set, so scale falls back to a fixed 5.

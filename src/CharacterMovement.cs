@@ -151,7 +151,7 @@ public class CharacterMovement : MonoBehaviour {
 
         _rigidbody2D = GetComponent<Rigidbody2D>();
 
-        _transform = transform; ;
+        _transform = transform;
         _character = GetComponent<Character>();
         _animator = GetComponentInChildren<Animator>();
 

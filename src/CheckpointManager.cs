@@ -20,8 +20,6 @@ public class CheckpointManager : MonoBehaviour {
 	/// sub-stage only moves forward.
 	/// </summary>
 	public static void PlaceCheckpointLocation(int currentStage, int subStageID){
-		bool _incrementStage = false;
-
 		// For a stage at or below the saved one, only a later sub-stage of the saved stage is stored.
 		if (currentStage <= GetUnlockedStages ()){
 			if (currentStage == GetUnlockedStages () && subStageID > GetPlacedCheckpointLocation ()) {
@@ -34,11 +32,7 @@ public class CheckpointManager : MonoBehaviour {
 		// replaces the saved one even if that sub-stage is lower.
 		if(currentStage != GetUnlockedStages())
 			PPExt.SetPlayerPrefInt("LOCATION_CURRENTSTAGE", currentStage);
-		_incrementStage = true;
-
-		if (_incrementStage) {
-			PPExt.SetPlayerPrefInt ("LOCATION_SUBSTAGE", subStageID);
-		}
+		PPExt.SetPlayerPrefInt ("LOCATION_SUBSTAGE", subStageID);
 
 		Debug.Log ("CHECKPOINT: Placed at: Stage: " + currentStage.ToString () + "/Sub-Stage: " + subStageID);
 	}

@@ -13,8 +13,7 @@ public class CloudBank : MonoBehaviour {
 	/// rounding. The max must be below the number of entries in the cloud list.
 	/// </summary>
 	public static CloudInstances GetCloudSettings(){
-		int id = 0;
-		id =  Mathf.RoundToInt(Mathf.Lerp (LevelManager.GetCurrentStage().difficultyData.cloudRangeMin, LevelManager.GetCurrentStage().difficultyData.cloudRangeMax, Random.value));
+		int id = Mathf.RoundToInt(Mathf.Lerp (LevelManager.GetCurrentStage().difficultyData.cloudRangeMin, LevelManager.GetCurrentStage().difficultyData.cloudRangeMax, Random.value));
 
 		return _instance.cloudsSetup.clouds [id];
 	}

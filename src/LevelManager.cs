@@ -453,7 +453,7 @@ public class LevelManager : MonoBehaviour
         float spread = Mathf.Lerp(-(scaleValue / 2), scaleValue / 2, Random.value);
         xPos += spread;
 
-        newCloud.transform.position = new Vector2(xPos, yPos);;
+        newCloud.transform.position = new Vector2(xPos, yPos);
 
         if (isDebug)
         {
@@ -476,7 +476,7 @@ public class LevelManager : MonoBehaviour
         Debug.DrawLine(intendedLandPoint, nextJumpPoint, Color.yellow, 15f);
 
         AddPickup(newCloud.GetComponent<Cloud>());
-        ((Cloud)newCloud.GetComponent<Cloud>()).SetIsMainPath(true);
+        newCloud.GetComponent<Cloud>().SetIsMainPath(true);
 
         currentMainCloud = newCloud;
         currentMainCloudPos = currentMainCloud.transform.position;
@@ -620,7 +620,7 @@ public class LevelManager : MonoBehaviour
     {
         extraCloud = cloudPool.GetPooledInstance();
         extraCloud.transform.position = newPosition;
-        ((Cloud)extraCloud.GetComponent<Cloud>()).SetIsMainPath(false);
+        extraCloud.GetComponent<Cloud>().SetIsMainPath(false);
 
         return extraCloud;
     }

@@ -72,9 +72,7 @@ public class MonsterCosmetics : MonoBehaviour {
         if (path == string.Empty || path == "Null")
             return null;
 
-        Sprite[] sprites = new Sprite[0];
-
-        sprites = Resources.LoadAll<Sprite>("Cosmetics/" + path);
+        Sprite[] sprites = Resources.LoadAll<Sprite>("Cosmetics/" + path);
 
         if (sprites.Length == 0)
         {

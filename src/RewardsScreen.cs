@@ -96,8 +96,8 @@ public class RewardsScreen : MonoBehaviour
 			endlessScore.text = Localization.Get("score").Replace("%score", Character.GetTotalScore().ToString());
 		}
 
-		collectableSetup[0].progressBar.value = ((float)collectedPickups[0] / (float)collectableSetup[0].amountNeeded);
-		collectableSetup[1].progressBar.value = ((float)collectedPickups[1] / (float)collectableSetup[1].amountNeeded);
+		collectableSetup[0].progressBar.value = ((float)collectedPickups[0] / collectableSetup[0].amountNeeded);
+		collectableSetup[1].progressBar.value = ((float)collectedPickups[1] / collectableSetup[1].amountNeeded);
 
 		int col = 0;
 
@@ -107,7 +107,7 @@ public class RewardsScreen : MonoBehaviour
 			for(int i = 0; i < collectableSetup[col].amountCollected; i++){
 				collectedPickups[col]++;
 
-				cont.progressBar.value = ((float)collectedPickups[col] / (float)collectableSetup[col].amountNeeded);
+				cont.progressBar.value = ((float)collectedPickups[col] / collectableSetup[col].amountNeeded);
 				
 				// A full bar grants its reward once, and hasGivenRewards blocks repeats when the
 				// screen replays. The bar then wraps back to 0 and keeps filling.
@@ -227,7 +227,7 @@ public class RewardsScreen : MonoBehaviour
 		// remainder.
 		int newPickupAmount = totalShards / amountPickup * rewardAmount;
 
-		Unibiller.CreditBalance("Cloud Crystals", (decimal) Mathf.FloorToInt(newPickupAmount));
+		Unibiller.CreditBalance("Cloud Crystals", newPickupAmount);
 
 		//Logic to save the amount to the pickupAmount;
 

@@ -47,7 +47,7 @@ public class UILogic : MonoBehaviour
 		_instance = this;
 		// The endless-mode best score is cached here so it can serve as the target in
 		// UpdateScoreLabel.
-		playerHighscore = PPExt.GetPlayerPrefInt("SCORE_INFINITE") * 1f;
+		playerHighscore = PPExt.GetPlayerPrefInt("SCORE_INFINITE");
 	}
 	
 	void Start(){
@@ -111,11 +111,11 @@ public class UILogic : MonoBehaviour
 		}
 
 		if(currentGate == 0){
-			_instance.medalProgressBar.value = score / ((LevelManager.currentStage.scoreGates[currentGate]) * 1f);
+			_instance.medalProgressBar.value = score / LevelManager.currentStage.scoreGates[currentGate];
 		}else if(currentGate < 2){
 			// Progress within the current band. For example, with gates 100 and 300 and a score of
 			// 200, (200 - 100) / (300 - 100) = 0.5.
-			_instance.medalProgressBar.value = (score - (LevelManager.currentStage.scoreGates[currentGate - 1]) * 1f) / (((LevelManager.currentStage.scoreGates[currentGate]) - (LevelManager.currentStage.scoreGates[currentGate - 1])) * 1f);
+			_instance.medalProgressBar.value = (score - LevelManager.currentStage.scoreGates[currentGate - 1]) / (LevelManager.currentStage.scoreGates[currentGate] - LevelManager.currentStage.scoreGates[currentGate - 1]);
 		}
 	}
 
@@ -160,16 +160,16 @@ public class UILogic : MonoBehaviour
 
 		// Medal markers are laid out along the bar by the ratio of each gate to the top gate. Gate
 		// 2 always sits at the right end.
-		medals[0].transform.localPosition = new Vector2(startingPos + (bgSize * ((float)LevelManager.currentStage.scoreGates[0] / (float)LevelManager.currentStage.scoreGates[2])),0);
-		medals[1].transform.localPosition = new Vector2(startingPos + (bgSize * ((float)LevelManager.currentStage.scoreGates[1] / (float)LevelManager.currentStage.scoreGates[2])),0);
-		medals[2].transform.localPosition = new Vector2(startingPos + (bgSize * 1f),0);
+		medals[0].transform.localPosition = new Vector2(startingPos + (bgSize * ((float)LevelManager.currentStage.scoreGates[0] / LevelManager.currentStage.scoreGates[2])),0);
+		medals[1].transform.localPosition = new Vector2(startingPos + (bgSize * ((float)LevelManager.currentStage.scoreGates[1] / LevelManager.currentStage.scoreGates[2])),0);
+		medals[2].transform.localPosition = new Vector2(startingPos + bgSize,0);
 	}
 
 	public void DisplayEndStageStats(){
 	}
 
 	public void DisplayEndGameStats(EndGameData endData){
-		int newHighscore = (LevelManager.isEndlessMode) ? Mathf.RoundToInt(PPExt.GetPlayerPrefInt("SCORE_INFINITE")) : Mathf.RoundToInt(PPExt.GetPlayerPrefInt("SCORE_HIGHSCORE"));
+		int newHighscore = (LevelManager.isEndlessMode) ? PPExt.GetPlayerPrefInt("SCORE_INFINITE") : PPExt.GetPlayerPrefInt("SCORE_HIGHSCORE");
 
 		currentHighscore.text = newHighscore.ToString();
 		timesJumped.text = endData.timesJumped.ToString();

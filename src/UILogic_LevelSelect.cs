@@ -72,9 +72,8 @@ public class UILogic_LevelSelect : MonoBehaviour
 				stages.mainStage.GetComponentInChildren<StageButton>().IsRainbowUnlocked(true);
 			}
 
-			bool isUnlocked = false;
 			// Every stage up to and including the furthest unlocked one is playable.
-			isUnlocked = loopCounter <= currentStage;
+			bool isUnlocked = loopCounter <= currentStage;
 
 			StageButton selected = stages.mainStage.GetComponentInChildren<StageButton>();
 			selected.Setup(loopCounter, isUnlocked);
