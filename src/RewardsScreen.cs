@@ -151,7 +151,7 @@ public class RewardsScreen : MonoBehaviour
 				// Medals 0 to 2 are awarded for a stage score strictly above each gate.
 				if(currentStage.scoreGates[i] < Character.GetStageScore()){
 					yield return new WaitForSeconds(itemDelay);
-					medalSprites[i].color = new Color(1,1,1,1);
+					medalSprites[i].color = Color.white;
 					medalSprites[i].GetComponent<TweenScale>().enabled = true;
 					MoveAndPlayParticles(medalSprites[i].transform.position);
 					_audio.PlayOneShot(medalClip);
@@ -162,7 +162,7 @@ public class RewardsScreen : MonoBehaviour
 			// no checkpoint.
 			if(Character.startingSubStage == 0){
 				yield return new WaitForSeconds(itemDelay);
-				medalSprites[3].color = new Color(1,1,1,1);
+				medalSprites[3].color = Color.white;
 				medalSprites[3].GetComponent<TweenScale>().enabled = true;
 				MoveAndPlayParticles(medalSprites[3].transform.position);
 				_audio.PlayOneShot(medalClip);
