@@ -168,7 +168,7 @@ public static class Program
         {
             DialogLogic dialog = DialogLogic._instance;
             Console.WriteLine("dialog: " + dialog.titleLabel.text + " | " + dialog.contentLabel.text.Replace("\n", " / ")
-                + " [" + string.Join(", ", answers) + "]" + (DialogLogic.dialogStack.Count > 0 ? ", queued: " + DialogLogic.dialogStack.Count : ""));
+                + " [" + string.Join(", ", answers) + "]" + (DialogLogic.dialogQueue.Count > 0 ? ", queued: " + DialogLogic.dialogQueue.Count : ""));
         }
         Console.WriteLine("buttons: " + string.Join(", ", buttons));
     }

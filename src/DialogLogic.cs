@@ -21,7 +21,7 @@ public class DialogInfo
 }
 
 /// <summary>
-/// Shows one dialog at a time; requests made while one is showing wait in dialogStack and are shown
+/// Shows one dialog at a time; requests made while one is showing wait in dialogQueue and are shown
 /// first-in first-out as each is hidden.
 /// </summary>
 public class DialogLogic : MonoBehaviour {
@@ -39,10 +39,9 @@ public class DialogLogic : MonoBehaviour {
 	public GameObject shareOption;
 
 	/// <summary>
-	/// Despite the name this is used as a queue: items are appended at the end and taken from index
-	/// 0.
+	/// Items are appended at the end and taken from index 0.
 	/// </summary>
-	public static List<DialogInfo> dialogStack;
+	public static List<DialogInfo> dialogQueue;
 	public static bool isShowing;
 	
 	void Awake()
@@ -54,7 +53,7 @@ public class DialogLogic : MonoBehaviour {
 
 		// Recreated on every Awake, so any dialogs still queued or showing when the scene reloads
 		// are dropped.
-		dialogStack = new List<DialogInfo>();
+		dialogQueue = new List<DialogInfo>();
 		isShowing = false;
 	}
 
@@ -87,7 +86,7 @@ public class DialogLogic : MonoBehaviour {
 		{
 			var dialog = new DialogInfo(title, content, type, soundClip, sprite);
 			
-			dialogStack.Add(dialog);
+			dialogQueue.Add(dialog);
 			return;
 		}
 
@@ -163,12 +162,12 @@ public class DialogLogic : MonoBehaviour {
 		// again.
 		isShowing = false;
 
-		if (dialogStack.Count > 0)
+		if (dialogQueue.Count > 0)
 		{
-			SetupDialog(dialogStack[0]);
+			SetupDialog(dialogQueue[0]);
 			// Removed after showing; SetupDialog does not queue here because isShowing is false,
 			// so index 0 is still the shown item.
-			dialogStack.RemoveAt(0);
+			dialogQueue.RemoveAt(0);
 		}
 		else
 		{

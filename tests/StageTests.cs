@@ -335,7 +335,7 @@ public class StageTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt(PPExt.MEDAL_RB_COAST_PROGRESS));
         Assert.True(CosmeticManager.IsUnlocked("Coast_SunHat") && CosmeticManager.IsUnlocked("Coast_Snorkel")
             && CosmeticManager.IsUnlocked("Coast_Surfboard"));
-        Assert.Equal(2, DialogLogic.dialogStack.Count);
+        Assert.Equal(2, DialogLogic.dialogQueue.Count);
         AssertCheckpoint(2, 0);
 
         // Nothing new to unlock, and a lower score keeps the best.

@@ -39,7 +39,7 @@ public class StoreTests : GameTest
         Assert.Equal(650, Unibiller.GetCurrencyBalance(Crystals));
         Assert.Equal(Localization.Get("purchase_complete"), Text("Dialog_Title"));
         Assert.Equal(Localization.Get("purchase_complete_msg").Replace("%amount", "650"), Text("Dialog_Content"));
-        Assert.Empty(DialogLogic.dialogStack);
+        Assert.Empty(DialogLogic.dialogQueue);
         Click("Button_Back_Currency");
         Assert.Equal("x 650", Text("Label_Crystals"));
 
@@ -47,8 +47,8 @@ public class StoreTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("HAS_UNLOCKED_ALL_COSMETICS"));
         Assert.True(CosmeticManager.IsUnlocked("Cape"));
         Assert.Equal(0, PlayerPrefs.GetInt("IS_ENDLESS_UNLOCKED"));
-        Assert.Single(DialogLogic.dialogStack, d => d.title == Localization.Get("restored"));
-        Assert.DoesNotContain(DialogLogic.dialogStack, d => d.title == Localization.Get("cosmetic_unlocked"));
+        Assert.Single(DialogLogic.dialogQueue, d => d.title == Localization.Get("restored"));
+        Assert.DoesNotContain(DialogLogic.dialogQueue, d => d.title == Localization.Get("cosmetic_unlocked"));
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class StoreTests : GameTest
 
         Unibiller.CompletePurchaseForTest("endless_level");
         Application.RunFrames(1);
-        Assert.Contains(DialogLogic.dialogStack, d => d.content == Localization.Get("endless_purchase_msg"));
+        Assert.Contains(DialogLogic.dialogQueue, d => d.content == Localization.Get("endless_purchase_msg"));
         Assert.Equal(1, PlayerPrefs.GetInt("IS_ENDLESS_UNLOCKED"));
         Assert.False(Active("Lock_Endless"));
     }
