@@ -8,10 +8,7 @@ using UnityEngine.Audio;
 public class Jukebox : MonoBehaviour {
 
     public const string PREF_SFXVOLUME = "PREF_SFXVOLUME";
-    /// <summary>
-    /// The constant name differs from the key text; the string is what is stored.
-    /// </summary>
-    public const string PREF_MUSICVOLUVE = "PREF_MUSICVOLUME";
+    public const string PREF_MUSICVOLUME = "PREF_MUSICVOLUME";
 
     public static Jukebox _instance;
 
@@ -36,7 +33,7 @@ public class Jukebox : MonoBehaviour {
             Destroy(this.gameObject);
 
         sfxVolume = PPExt.GetPlayerPrefFloat(PREF_SFXVOLUME, 0.4f);
-        musicVolume = PPExt.GetPlayerPrefFloat(PREF_MUSICVOLUVE, 0.4f);
+        musicVolume = PPExt.GetPlayerPrefFloat(PREF_MUSICVOLUME, 0.4f);
         // Static players survive scene loads; overrides only apply when none is set yet.
         if (musicOverride && !_musicPlayer)
             _musicPlayer = musicOverride;
@@ -87,7 +84,7 @@ public class Jukebox : MonoBehaviour {
     
     public static void SaveSoundPreferences(float musicVol, float sfxVol)
     {
-        PPExt.SetPlayerPrefFloat(PREF_MUSICVOLUVE, musicVol);
+        PPExt.SetPlayerPrefFloat(PREF_MUSICVOLUME, musicVol);
         PPExt.SetPlayerPrefFloat(PREF_SFXVOLUME, sfxVol);
         musicVolume = musicVol;
         sfxVolume = sfxVol;

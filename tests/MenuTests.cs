@@ -60,9 +60,9 @@ public class MenuTests : GameTest
         Slider("Slider_SFX").value = 0.25f;
         Assert.Equal(-20f, Mixer("musicVolume"), 3);
         Assert.Equal(-60f, Mixer("sfxVolume"), 3);
-        Assert.Equal(0.4f, PlayerPrefs.GetFloat(Jukebox.PREF_MUSICVOLUVE));
+        Assert.Equal(0.4f, PlayerPrefs.GetFloat(Jukebox.PREF_MUSICVOLUME));
         Click("Button_SaveSettings");
-        Assert.Equal(0.75f, PlayerPrefs.GetFloat(Jukebox.PREF_MUSICVOLUVE));
+        Assert.Equal(0.75f, PlayerPrefs.GetFloat(Jukebox.PREF_MUSICVOLUME));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat(Jukebox.PREF_SFXVOLUME));
         Load("Main_Menu");
         Click("Button_Settings");
