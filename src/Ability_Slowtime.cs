@@ -47,10 +47,10 @@ public class Ability_Slowtime : AbilityButton {
 	{
 		base.StageStarted ();
 		if (isActivated) {
-			Character._instance.HideAbilityBar (true);
+			Character._instance.ShowAbilityBar (true);
 			AchievementController.SubmitAchievementFromString("Token_SlowTime", 1.0);
 		} else {
-			Character._instance.HideAbilityBar (false);
+			Character._instance.ShowAbilityBar (false);
 		}
 	}
 }

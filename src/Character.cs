@@ -189,7 +189,7 @@ public class Character : MonoBehaviour {
         particle_flash.Play();
     }
 
-    public void HideAbilityBar(bool show)
+    public void ShowAbilityBar(bool show)
     {
         NGUITools.SetActive(abilityBar.gameObject, show);
         powerBarGrid.Reposition();
@@ -202,7 +202,7 @@ public class Character : MonoBehaviour {
         UpdatePickupText();
     }
 
-    public void DoBasicPickup(int scoreValue, AudioClip clip)
+    public void RainbowCollected(int scoreValue, AudioClip clip)
     {
         runStartTime += pickupLife;
 

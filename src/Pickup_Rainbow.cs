@@ -7,6 +7,6 @@ public class Pickup_Rainbow : Base_Pickup {
 
 		// Base_Pickup already shows the score popup and particles, so this only hands the score
 		// and sound to the character.
-		Character._instance.DoBasicPickup (scoreValue, sfxClip);
+		Character._instance.RainbowCollected (scoreValue, sfxClip);
 	}
 }

@@ -64,7 +64,7 @@ public class StageButton : MonoBehaviour {
 		noMedalsUnlocked = noMedals;
 	}
 
-	public void IsRainbowUnlocked(bool isUnlocked){
+	public void SetRainbowUnlocked(bool isUnlocked){
 		isRainbowUnlocked = isUnlocked;
 	}
 

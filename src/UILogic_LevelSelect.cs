@@ -69,7 +69,7 @@ public class UILogic_LevelSelect : MonoBehaviour
 
 			//Set up Rainbow Button
 			if(PPExt.GetPlayerPrefInt(rainbowPP[loopCounter]) >= 1){
-				stages.mainStage.GetComponentInChildren<StageButton>().IsRainbowUnlocked(true);
+				stages.mainStage.GetComponentInChildren<StageButton>().SetRainbowUnlocked(true);
 			}
 
 			// Every stage up to and including the furthest unlocked one is playable.
