@@ -144,7 +144,7 @@ public static partial class Scenes
         abilities.abilityButtons = new List<AbilityButton> { checkpoint, slowtime, second };
         store.gameCheckpointAmount = Label("Label_CheckpointStock", checkpoint.gameObject);
         store.gameTimeScaleAmount = Label("Label_SlowTimeStock", slowtime.gameObject);
-        store.gameNavigationAmount = Label("Label_SecondChanceStock", second.gameObject);
+        store.gameSecondChanceAmount = Label("Label_SecondChanceStock", second.gameObject);
     }
 
     /// <summary>A charm: its button (clicked through UIEventListener) and label under its own group.</summary>

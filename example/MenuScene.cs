@@ -126,7 +126,7 @@ public static partial class Scenes
     {
         store.checkpointAmount = Label("Label_CheckpointCharms", panel);
         store.timeScaleAmount = Label("Label_SlowTimeCharms", panel);
-        store.navigationAmount = Label("Label_SecondChanceCharms", panel);
+        store.secondChanceAmount = Label("Label_SecondChanceCharms", panel);
         consumables.tokenButtons = new List<UIButton>();
         consumables.amountButtons = new List<BuyTokens>();
         BuyTokenButton(panel, consumables, "Checkpoint", TokenTypes.CHECKPOINT, Consumables.base_checkpoint);

@@ -77,7 +77,7 @@ public class LevelManager : MonoBehaviour
     float angle;
     float flightTime;
     float sinAngle;
-    float initialVelocity;
+    float jumpVelocitySquared;
     float rangeFirstPart;
     float horzRange;
 
@@ -387,8 +387,8 @@ public class LevelManager : MonoBehaviour
         flightTime = 2 * initialJumpVelocity.y / characterGravity;
 
         sinAngle = Mathf.Sin(2 * Mathf.Deg2Rad * angle);
-        initialVelocity = Mathf.Pow(jumpVelocity, 2);
-        rangeFirstPart = initialVelocity * sinAngle;
+        jumpVelocitySquared = Mathf.Pow(jumpVelocity, 2);
+        rangeFirstPart = jumpVelocitySquared * sinAngle;
         // This is the flat-ground range v² * sin(2θ) / g. It equals 2 * vx * vy / g, so with vx=5,
         // vy=10 and g=20 the range is 5.
         horzRange = Mathf.Abs(rangeFirstPart / (characterGravity));

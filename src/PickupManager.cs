@@ -24,22 +24,22 @@ public class PickupManager : MonoBehaviour {
 	/// </summary>
 	public static GameObject GetPickup(){
 		//Randomly Generates and gets the correct item
-		float pickupID = Random.value * 100;
+		float pickupRoll = Random.value * 100;
 		GameObject pickup = null;
 
 		int pickupIndex = 0;
 
 		// The thresholds only make sense while the four chances add up to 100. Any excess falls
 		// into the whole-crystal case.
-		if (pickupID > chance_nothing){
+		if (pickupRoll > chance_nothing){
 			pickupIndex ++;
 		}
 
-		if (pickupID > (chance_nothing + chance_rainbow)){
+		if (pickupRoll > (chance_nothing + chance_rainbow)){
 			pickupIndex ++;
 		}
 
-		if (pickupID > (chance_nothing + chance_rainbow + chance_shard )){
+		if (pickupRoll > (chance_nothing + chance_rainbow + chance_shard )){
 			pickupIndex ++;
 		}
 

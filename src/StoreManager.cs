@@ -15,11 +15,11 @@ public class StoreManager : MonoBehaviour
     public UILabel crystalAmount;
     public UILabel checkpointAmount;
     public UILabel timeScaleAmount;
-    public UILabel navigationAmount;
+    public UILabel secondChanceAmount;
 
     public UILabel gameCheckpointAmount;
     public UILabel gameTimeScaleAmount;
-    public UILabel gameNavigationAmount;
+    public UILabel gameSecondChanceAmount;
 
     public List<UILabel> crystalAmountLabels;
 	// ///////////////////////////////////////////////////////////////////////////////
@@ -174,13 +174,13 @@ public class StoreManager : MonoBehaviour
         // Token counts come from player prefs and default to 0 when never set.
         checkpointAmount.text = "x " + PPExt.GetPlayerPrefInt("TOKEN_CHECKPOINTS", 0);
         timeScaleAmount.text = "x " + PPExt.GetPlayerPrefInt("TOKEN_TIME", 0);
-        navigationAmount.text = "x " + PPExt.GetPlayerPrefInt("TOKEN_SECONDCHANCE", 0);
+        secondChanceAmount.text = "x " + PPExt.GetPlayerPrefInt("TOKEN_SECONDCHANCE", 0);
 
         // The in-game labels are only refreshed in Game_Scene.
         if (Application.loadedLevelName == "Game_Scene") {
             UpdateButton(gameCheckpointAmount, PPExt.GetPlayerPrefInt("TOKEN_CHECKPOINTS", 0));
             UpdateButton(gameTimeScaleAmount, PPExt.GetPlayerPrefInt("TOKEN_TIME", 0));
-            UpdateButton(gameNavigationAmount, PPExt.GetPlayerPrefInt("TOKEN_SECONDCHANCE", 0));
+            UpdateButton(gameSecondChanceAmount, PPExt.GetPlayerPrefInt("TOKEN_SECONDCHANCE", 0));
         }
     }
 
