@@ -158,7 +158,7 @@ public class PlayTests : GameTest
         Assert.False(Active("PowerBar"));
     }
 
-    /// <summary>Issue 10: declining the "not enough" dialog must leave no store handler behind.</summary>
+    /// <summary>Declining the "not enough" dialog must leave no store handler behind.</summary>
     [Fact]
     public void DecliningNotEnoughCharmsLeavesLaterDialogsAlone()
     {
