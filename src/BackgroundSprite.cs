@@ -11,7 +11,6 @@ public class BackgroundSprite : Base_Entity {
 
     public int layerID;
     public float speed;
-    private Vector2 movement;
     private float spriteWidth;
 
     static public float yPosBottom = 0;
@@ -47,7 +46,7 @@ public class BackgroundSprite : Base_Entity {
         }
 
         // The step follows each frame's time and the speed of the last reset.
-        movement = -Vector2.right * speed * Time.deltaTime;
+        Vector2 movement = -Vector2.right * speed * Time.deltaTime;
         _transform.Translate(movement);
 
         Vector2 offScreenCheck = Camera.main.ScreenToWorldPoint(Vector2.zero);
